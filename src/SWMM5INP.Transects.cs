@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace EvnoMex
+{
+    public partial class SWMM5INP
+    {
+        /// <summary>
+        /// Builds the TRANSECTS section as free text: an NC line, an X1 line and GR lines for each
+        /// transect. Every line goes into a one-column table.
+        /// </summary>
+        private void pullTransects()
+        {
+            int noTrans = NumTransects();
+            int transGroup = get_ktokens("[TRANSECTS]");
+            Transect setting = new Transect();
+            string transID = "";
+            setting.nleft = 0.0; setting.nright = 0.0; setting.nchannel = 0.0; setting.nstat = 0;
+            setting.xleftbank = 0.0; setting.xrightbank = 0.0; setting.xfactor = 0.0; setting.yfactor = 0.0;
+            List<string> tempDyTransect = new List<string>();
+            // The bound is inclusive, so this reads NumTransects() + 1 transects, with indices 0
+            // through noTrans.
+            for (int i = 0; i <= noTrans; i += 1)
+            {
+                pull_Transect(ref setting, i);
+                transID = Marshal.PtrToStringAnsi(pullTransectID(i));
+                // Substring(1) drops the first character of each roughness text, so "0.015" is
+                // written as ".015". This assumes every value is below 1 and prints with a leading
+                // zero.
+                tempDyTransect.Add("NC " + setting.nleft.ToString().Substring(1) + "     " +
+                    setting.nright.ToString().Substring(1) + "     " + setting.nchannel.ToString().Substring(1));
+                tempDyTransect.Add("X1" + " " + transID + "         " + setting.nstat.ToString() + "        " +
+                    setting.xleftbank.ToString("0.00") + "   " + setting.xrightbank.ToString("0.00") +
+                    "   0.0   0.0   0.0   " + setting.xfactor.ToString("0.0") + "   " + setting.yfactor.ToString("0.0"));
+                string gr = "GR ";
+                for (int j = 0; j < setting.nstat; j += 1)
+                {
+                    // Each GR line holds at most five elevation/station pairs. A new line starts
+                    // before the 6th, 11th and later pairs.
+                    if (j % 5 == 0 && j != 0)
+                    {
+                        tempDyTransect.Add(gr.Trim());
+                        gr = "GR ";
+                    }
+                    gr += transElevationStation(i, j, 0).ToString("0.00") + "    " + 
+                        transElevationStation(i, j, 1).ToString("0.00") + "    ";
+                }
+                // This writes the last partial line. A transect with no stations still gets a bare
+                // "GR" line.
+                tempDyTransect.Add(gr.Trim());
+            }
+            string[] temp = tempDyTransect.ToArray();
+            TokensTable[transGroup] = new string[temp.Length, 1];
+            TokensRow[transGroup] = temp.Length;
+            TokensCol[transGroup] = 1;
+            TokensTableDesc[transGroup] = new string[temp.Length][];
+            for (int i1 = 0; i1 < temp.Length; i1 += 1)
+            {
+                TokensTable[transGroup][i1, 0] = temp[i1];
+            }
+            tempDyTransect = null;
+        }
+    }
+}

@@ -17,7 +17,7 @@ namespace EvnoMex
         /// </summary>
         private void pullDescriptions()
         {
-            int numDescripts = this.NumDescripts();
+            int numDescripts = NumDescripts();
             if (numDescripts > 0)
             {
                 Description desc = default(Description);
@@ -31,8 +31,8 @@ namespace EvnoMex
                     // The 10 KB capacity is only a starting size for the text the engine exports
                     // for one description.
                     StringBuilder buffer = new StringBuilder(10 * 1024);
-                    this.pull_Description(ref desc, i);
-                    this.exportDescriptionText(i, buffer);
+                    pull_Description(ref desc, i);
+                    exportDescriptionText(i, buffer);
                     string sbuffer = buffer.ToString();
 
                     //get rows
@@ -182,11 +182,11 @@ namespace EvnoMex
             
             // The engine writes its messages to a report file named after the input file plus
             // "_Error.rpt", opened before the read so that parse errors are captured there.
-            int reportError = this.read_ReportFile(Path.Combine(sPath, Path.GetFileNameWithoutExtension(sFileName) + "_Error.rpt"));
+            int reportError = read_ReportFile(Path.Combine(sPath, Path.GetFileNameWithoutExtension(sFileName) + "_Error.rpt"));
             int error;
             try
             {
-                error = this.read_InputFile(fileName);
+                error = read_InputFile(fileName);
             }
             catch (Exception) 
             {
@@ -194,7 +194,7 @@ namespace EvnoMex
                 ErrorMsg += "SWMM5 Dll Internal Error." + Environment.NewLine;
             }
             // The report file must be closed before RptCriticalErrors reads it back.
-            this.close_ReportFile();
+            close_ReportFile();
             if (!RptCriticalErrors(Path.Combine(sPath, Path.GetFileNameWithoutExtension(sFileName) + "_Error.rpt")))
             {
                 // The engine's return code is overridden by the report. When the report holds no
@@ -225,6 +225,7 @@ namespace EvnoMex
                 pullTemperature();
                 pullEvaporation();
                 pullSubcatch();
+                EvaluateInfiltrationOption(get_ktokens("[INFILTRATION]"));
                 pullAquifer();
                 pullSnowpacks();
                 // Nodes are pulled before links, and descriptions are pulled last. Descriptions
@@ -267,7 +268,7 @@ namespace EvnoMex
                 fileRead = false;
             }
             // The input file is closed on both the success path and the failure path.
-            this.close_InputFile();
+            close_InputFile();
             readCount++;
             return fileRead;
         }

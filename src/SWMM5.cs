@@ -257,6 +257,7 @@ namespace EvnoMex
   {
    public  int  type;
   }
+  public enum patternTypes { MONTHLY, DAILY, HOURLY, WEEKEND }
   public  struct Raingage
   {
    public int    tSeries;

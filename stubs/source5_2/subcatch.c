@@ -1,0 +1,133 @@
+/* Stand-in for the native engine library "source5_2" that the C# class SWMM5INP calls.
+   Group B: subcatchments and what hangs on them (subareas, infiltration, aquifers,
+   groundwater, GWF, snowpacks, LID controls and usage, coverages, loadings). */
+#include <stdlib.h>
+#include <string.h>
+#include "engine.h"
+
+void check_subcatch(void)
+{
+}
+
+EXPORT int NumberOfSubcatch(void)
+{
+    return 0;
+}
+
+EXPORT int NumAquifer(void)
+{
+    return 0;
+}
+
+EXPORT int NumCoverage(void)
+{
+    return 0;
+}
+
+EXPORT int NumLoading(void)
+{
+    return 0;
+}
+
+EXPORT int NumGWF(void)
+{
+    return 0;
+}
+
+EXPORT int NumSnowpacks(void)
+{
+    return 0;
+}
+
+EXPORT int NumLIDControl(void)
+{
+    return 0;
+}
+
+EXPORT int NumLIDUsage(void)
+{
+    return 0;
+}
+
+EXPORT int pull_Subcatch(Subcatch *ptr, int i)
+{
+    return 0;
+}
+
+EXPORT int pull_Aquifer(Aquifer *ptr, int i)
+{
+    return 0;
+}
+
+EXPORT int pull_GW(Groundwater *ptr, int i)
+{
+    return 0;
+}
+
+EXPORT int pull_Coverage(Coverage *ptr, int i)
+{
+    return 0;
+}
+
+EXPORT int pull_Loading(Loading *ptr, int i)
+{
+    return 0;
+}
+
+EXPORT int pull_GWF(GWF *ptr, int i)
+{
+    return 0;
+}
+
+EXPORT int pull_Snowpack(Snowpack *ptr, int i)
+{
+    return 0;
+}
+
+EXPORT int pull_LIDControl(LID_Control *ptr, int i)
+{
+    return 0;
+}
+
+EXPORT int pull_LIDUsage(LID_Usage *ptr, int i)
+{
+    return 0;
+}
+
+EXPORT char *pullAquiferID(int aqnum)
+{
+    return NULL;
+}
+
+EXPORT char *pullSubID(int subcatchnum)
+{
+    return NULL;
+}
+
+EXPORT char *pullSnowpackID(int snownum)
+{
+    return NULL;
+}
+
+EXPORT char *pull_GWFExpr(int gwfnum)
+{
+    return NULL;
+}
+
+EXPORT char *pullLIDUFN(int LIDUnum)
+{
+    return NULL;
+}
+
+EXPORT char *pullLIDCID(int lidcnum)
+{
+    return NULL;
+}
+
+EXPORT void exportSubSnowID(int i, char *buffer)
+{
+}
+
+EXPORT void exportEvapPat(int i, char *buffer)
+{
+}

@@ -387,6 +387,7 @@ EXPORT int read_InputFile(char *name)
     }
     fclose(f);
     register_objects();
+    check_options();
     check_settings();
     check_subcatch();
     check_network();

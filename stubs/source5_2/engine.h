@@ -75,6 +75,7 @@ int    parse_time(const char *s, int *h, int *mi, int *sec);  /* H:MM[:SS] or de
 int curve_point(TableData *p, int curve, int k);
 
 /* Each part checks its own sections while the file is read, reporting what is wrong. */
+void check_options(void);      /* options.c:  Group A, title and options */
 void check_settings(void);     /* settings.c: Group A */
 void check_subcatch(void);     /* subcatch.c: Group B */
 void check_network(void);      /* network.c:  Group C */

@@ -35,12 +35,12 @@ EXPORT int NumPolygons(void)
 
 EXPORT int NumTransects(void)
 {
-    return 0;
+    return nobjs(K_TRANSECT);
 }
 
 EXPORT int NumCurves(void)
 {
-    return 0;
+    return nobjs(K_CURVE);
 }
 
 EXPORT int NumTreatment(void)
@@ -55,7 +55,7 @@ EXPORT int NumDWF(void)
 
 EXPORT int NumUnitHydro(void)
 {
-    return 0;
+    return nobjs(K_UNITHYD);
 }
 
 EXPORT int NumUH(void)
@@ -198,27 +198,27 @@ EXPORT int pull_UnitHydro(UnitHydNames *ptr, int i)
 
 EXPORT char *pullCurveID(int curvenum)
 {
-    return NULL;
+    return name_of(K_CURVE, curvenum);
 }
 
 EXPORT char *pullLinkID(int linknum)
 {
-    return NULL;
+    return name_of(K_LINK, linknum);
 }
 
 EXPORT char *pullNodeID(int nodenum)
 {
-    return NULL;
+    return name_of(K_NODE, nodenum);
 }
 
 EXPORT char *pullTransectID(int transnum)
 {
-    return NULL;
+    return name_of(K_TRANSECT, transnum);
 }
 
 EXPORT char *pullUnitHydID(int uhnnum)
 {
-    return NULL;
+    return name_of(K_UNITHYD, uhnnum);
 }
 
 EXPORT char *pull_TreatmentExpr(int treatnum)

@@ -16,12 +16,12 @@ EXPORT int NumTags(void)
 
 EXPORT int NumPollutes(void)
 {
-    return 0;
+    return nobjs(K_POLLUT);
 }
 
 EXPORT int NumLanduse(void)
 {
-    return 0;
+    return nobjs(K_LANDUSE);
 }
 
 EXPORT int NumBuildUp(void)
@@ -106,7 +106,7 @@ EXPORT char *pullPolluteID(int pollutnum)
 
 EXPORT char *pullLandUseID(int lunum)
 {
-    return NULL;
+    return name_of(K_LANDUSE, lunum);
 }
 
 EXPORT char *pullProfileLinks(int profnum, int linknum)

@@ -1,5 +1,5 @@
 /* Stand-in for the native engine library "source5_2" that the C# class SWMM5INP calls.
-   Group A: title, options, files, evaporation, temperature, adjustments, rain gages,
+   Group A: files, evaporation, temperature, adjustments, rain gages,
    report, map, backdrop, events, time series and patterns. */
 #include <stdlib.h>
 #include <string.h>
@@ -11,25 +11,20 @@ void check_settings(void)
 
 EXPORT int NumRaingages(void)
 {
-    return 0;
+    return nobjs(K_GAGE);
 }
 
 EXPORT int NumTSeries(void)
 {
-    return 0;
+    return nobjs(K_TSERIES);
 }
 
 EXPORT int NumPattern(void)
 {
-    return 0;
+    return nobjs(K_PATTERN);
 }
 
 EXPORT int NumEvent(void)
-{
-    return 0;
-}
-
-EXPORT int findOption(int i)
 {
     return 0;
 }
@@ -77,11 +72,6 @@ EXPORT int findAdjust(int i)
 EXPORT double pullAdjustValue(int i, int type)
 {
     return 0.0;
-}
-
-EXPORT int pull_Options(Options *ptr)
-{
-    return 0;
 }
 
 EXPORT int pull_Raingage(Raingage *ptr, int i)
@@ -139,11 +129,6 @@ EXPORT char *pullTimeID(int timenum, int type)
     return NULL;
 }
 
-EXPORT char *pullOptionStr(int opnum)
-{
-    return NULL;
-}
-
 EXPORT char *pullBackdropFile(void)
 {
     return NULL;
@@ -151,7 +136,7 @@ EXPORT char *pullBackdropFile(void)
 
 EXPORT char *pullPatternID(int patternnum)
 {
-    return NULL;
+    return name_of(K_PATTERN, patternnum);
 }
 
 EXPORT char *pullReportObjectID(int objectNum, int ReportType)
@@ -172,15 +157,6 @@ EXPORT char *pullTempFn(void)
 EXPORT double pull_PatternVals(int i, int j)
 {
     return 0.0;
-}
-
-EXPORT char *pullTitle(char *buffer, int len)
-{
-    return NULL;
-}
-
-EXPORT void exportOptionDateTimes(int i, char *buffer)
-{
 }
 
 EXPORT void exportRainDateTimes(int i, char *buffer)

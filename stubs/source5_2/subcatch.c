@@ -11,12 +11,12 @@ void check_subcatch(void)
 
 EXPORT int NumberOfSubcatch(void)
 {
-    return 0;
+    return nobjs(K_SUBCATCH);
 }
 
 EXPORT int NumAquifer(void)
 {
-    return 0;
+    return nobjs(K_AQUIFER);
 }
 
 EXPORT int NumCoverage(void)
@@ -36,12 +36,12 @@ EXPORT int NumGWF(void)
 
 EXPORT int NumSnowpacks(void)
 {
-    return 0;
+    return nobjs(K_SNOWPACK);
 }
 
 EXPORT int NumLIDControl(void)
 {
-    return 0;
+    return nobjs(K_LID);
 }
 
 EXPORT int NumLIDUsage(void)
@@ -96,17 +96,17 @@ EXPORT int pull_LIDUsage(LID_Usage *ptr, int i)
 
 EXPORT char *pullAquiferID(int aqnum)
 {
-    return NULL;
+    return name_of(K_AQUIFER, aqnum);
 }
 
 EXPORT char *pullSubID(int subcatchnum)
 {
-    return NULL;
+    return name_of(K_SUBCATCH, subcatchnum);
 }
 
 EXPORT char *pullSnowpackID(int snownum)
 {
-    return NULL;
+    return name_of(K_SNOWPACK, snownum);
 }
 
 EXPORT char *pull_GWFExpr(int gwfnum)
@@ -121,7 +121,7 @@ EXPORT char *pullLIDUFN(int LIDUnum)
 
 EXPORT char *pullLIDCID(int lidcnum)
 {
-    return NULL;
+    return name_of(K_LID, lidcnum);
 }
 
 EXPORT void exportSubSnowID(int i, char *buffer)

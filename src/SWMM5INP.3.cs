@@ -316,9 +316,9 @@ namespace EvnoMex
                 // Column 8 is read by usage index rather than from the struct.
                 TokensTable[t][i, 8] = Marshal.PtrToStringAnsi(pullLIDUFN(i));
                 // The drain-to target is a subcatchment when one is set, otherwise a node,
-                // otherwise empty.
+                // otherwise the placeholder *.
                 TokensTable[t][i, 9] = lu.drainToSub >= 0 ? Marshal.PtrToStringAnsi(pullSubID(lu.drainToSub)) :
-                    (lu.drainToNode >= 0 ? Marshal.PtrToStringAnsi(pullNodeID(lu.drainToNode)) : "");
+                    (lu.drainToNode >= 0 ? Marshal.PtrToStringAnsi(pullNodeID(lu.drainToNode)) : "*");
                 TokensTable[t][i, 10] = lu.fromPerv.ToString();
             }
         }

@@ -155,6 +155,7 @@ namespace EvnoMex
                         nodeX.sType = "OUTFALL";
 
                         pull_Outfall(ref outX, nodesPull.subIndex);
+                        nodeX.stageName = nodeX.routeName = "";
                         switch (outX.type)
                         {
                             case 0:
@@ -168,8 +169,8 @@ namespace EvnoMex
                                 break;
                             case 3:
                                 nodeX.OSType = "TIDAL";
-                                // stageName is shared by all node types and is not cleared between
-                                // nodes. It is only valid for the branch that just set it.
+                                // stageName is shared by all node types; it is cleared for each
+                                // outfall above, so FREE and NORMAL outfalls write it empty.
                                 nodeX.stageName = Marshal.PtrToStringAnsi(pullCurveID(outX.tideCurve));
                                 break;
                             case 4:
@@ -178,9 +179,8 @@ namespace EvnoMex
                                 break;
                         }
 
-                        // A negative routeTo means the outfall does not route to a subcatchment.
-                        // In that case routeName keeps its earlier value, which may belong to a
-                        // previous outfall.
+                        // A negative routeTo means the outfall does not route to a subcatchment,
+                        // and routeName stays empty.
                         if (outX.routeTo >= 0)
                             nodeX.routeName = Marshal.PtrToStringAnsi(pullSubID(outX.routeTo));
 
@@ -228,8 +228,8 @@ namespace EvnoMex
                             TokensTable[token_dnodes][snodes, 5] = storeX.aCoeff.ToString();
                         else
                             TokensTable[token_dnodes][snodes, 5] = nodeX.stageName;
-                        TokensTable[token_dnodes][snodes, 6] = ""; // exponent
-                        TokensTable[token_dnodes][snodes, 7] = ""; // constant
+                        TokensTable[token_dnodes][snodes, 6] = nodeX.SSType.Equals("FUNCTIONAL") ? storeX.aExpon.ToString() : ""; // exponent
+                        TokensTable[token_dnodes][snodes, 7] = nodeX.SSType.Equals("FUNCTIONAL") ? storeX.aConst.ToString() : ""; // constant
                         TokensTable[token_dnodes][snodes, 8] = nodesPull.pondedArea.ToString();
                         TokensTable[token_dnodes][snodes, 9] = storeX.fEvap.ToString();
                         TokensTable[token_dnodes][snodes, 10] = ""; // suction head
@@ -245,10 +245,9 @@ namespace EvnoMex
                         switch (divideX.type)
                         {
                             case 0:
-                                // The TABULAR divider name is looked up with pullLinkID, not
-                                // pullCurveID. The rest of each divider's parameters go into one
-                                // padded string in column 4.
-                                nodeX.stageName = Marshal.PtrToStringAnsi(pullLinkID(divideX.flowCurve));
+                                // The TABULAR divider's curve name comes first. The rest of each
+                                // divider's parameters go into one padded string in column 4.
+                                nodeX.stageName = Marshal.PtrToStringAnsi(pullCurveID(divideX.flowCurve));
                                 nodeX.DSType = "TABULAR";
                                 divType = nodeX.stageName + "                " + nodesPull.fullDepth.ToString() + "          " + nodesPull.initDepth.ToString() + "          " + nodesPull.surDepth.ToString() + "          " + nodesPull.pondedArea.ToString();
                                 break;
@@ -728,10 +727,9 @@ namespace EvnoMex
                         TokensTable[token_olinks][olinks, 2] = Marshal.PtrToStringAnsi(pullNodeID(linkPull.node2));
                         TokensTable[token_olinks][olinks, 3] = linkPull.offset1.ToString();
                         TokensTable[token_olinks][olinks, 4] = linkX.Otype;
-                        // The curve name is written only for curve types 1 and 3. The
-                        // TABULAR/DEPTH case, curve type 0, therefore writes qCoeff and qExpon
-                        // instead of its curve name.
-                        if (outlet.curveType == 1 || outlet.curveType == 3)
+                        // A TABULAR outlet (qCurve not -1) writes its curve name; a FUNCTIONAL one
+                        // writes qCoeff and qExpon.
+                        if (outlet.qCurve != -1)
                         {
                             TokensTable[token_olinks][olinks, 5] = linkX.curveSType;
                             TokensTable[token_olinks][olinks, 6] = "";
@@ -902,11 +900,10 @@ namespace EvnoMex
                 {
                     string[] losses = new string[6];
                     losses[0] = pullString;
-                    // Loss coefficients below 1 drop their first character before being written,
-                    // so 0.5 becomes ".5". This assumes the text starts with a single leading
-                    // digit; a negative coefficient would lose its minus sign instead.
-                    string cPLossIn = (linkPull.cLossInlet < 1) ? linkPull.cLossInlet.ToString().Substring(1) : linkPull.cLossInlet.ToString();
-                    string cPLossOut = (linkPull.cLossOutlet < 1) ? linkPull.cLossOutlet.ToString().Substring(1) : linkPull.cLossOutlet.ToString();
+                    // Loss coefficients strictly between 0 and 1 drop their leading zero before
+                    // being written, so 0.5 becomes ".5".
+                    string cPLossIn = (linkPull.cLossInlet > 0 && linkPull.cLossInlet < 1) ? linkPull.cLossInlet.ToString().Substring(1) : linkPull.cLossInlet.ToString();
+                    string cPLossOut = (linkPull.cLossOutlet > 0 && linkPull.cLossOutlet < 1) ? linkPull.cLossOutlet.ToString().Substring(1) : linkPull.cLossOutlet.ToString();
                     // The entry and exit losses swap when the link's first node is not
                     // conduit.n1check, which keeps them matched to the reversed node order written
                     // in the conduit table. The conduit value comes from the last conduit pulled,

@@ -20,9 +20,8 @@ namespace EvnoMex
             setting.nleft = 0.0; setting.nright = 0.0; setting.nchannel = 0.0; setting.nstat = 0;
             setting.xleftbank = 0.0; setting.xrightbank = 0.0; setting.xfactor = 0.0; setting.yfactor = 0.0;
             List<string> tempDyTransect = new List<string>();
-            // The bound is inclusive, so this reads NumTransects() + 1 transects, with indices 0
-            // through noTrans.
-            for (int i = 0; i <= noTrans; i += 1)
+            // NumTransects() is a count, so the indices run 0 through noTrans - 1.
+            for (int i = 0; i < noTrans; i += 1)
             {
                 pull_Transect(ref setting, i);
                 transID = Marshal.PtrToStringAnsi(pullTransectID(i));

@@ -3,6 +3,9 @@ using System.IO;
 using EvnoMex;
 using Xunit;
 
+// The engine holds one model at a time, so tests that read files must not run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace EvnoMex.Tests
 {
     /// <summary>

@@ -349,7 +349,7 @@ namespace EvnoMex
                     switch (i)
                     {
                         // Flag options map 0 to "YES" and any other value to "NO".
-                        case 0: case 1: case 2: case 3: case 7:
+                        case 0: case 1: case 2: case 3: case 7: case 8:
                             TokensTable[t][rep, 1] = r[i] == 0 ? "YES" : "NO";
                             break;
                         // For subcatchments, nodes and links, 0 means ALL, -1 means NONE and a

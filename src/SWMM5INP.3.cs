@@ -552,7 +552,7 @@ namespace EvnoMex
                 name = Marshal.PtrToStringAnsi(pullProfileID(i));
                 link = "";
                 TokensTable[t][i, 0] = name;
-                for (int j = 1; j < pro.nLinks; j++)
+                for (int j = 0; j < pro.nLinks; j++)
                 {
                     switch (j)
                     {

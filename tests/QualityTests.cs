@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using EvnoMex;
+using Xunit;
+
+namespace EvnoMex.Tests
+{
+    /// <summary>
+    /// Water quality, control rules and map layers: [POLLUTANTS] to [PROFILES] (quality.inp).
+    /// </summary>
+    public class QualityTests
+    {
+        static string Cell(SWMM5INP inp, string section, int row, int col)
+        {
+            return inp.TokensTable[inp.get_ktokens(section)][row, col];
+        }
+
+        [Fact]
+        public void ReadsQualityAndMapLayersAndWritesThemBack()
+        {
+            SWMM5INP inp = TestFiles.Read("quality.inp");
+            Assert.Equal("MG/L", Cell(inp, "[POLLUTANTS]", 0, 1));
+            Assert.Null(Cell(inp, "[POLLUTANTS]", 0, 6));
+            Assert.Equal("TSS", Cell(inp, "[POLLUTANTS]", 1, 7));
+            Assert.Equal("0.2", Cell(inp, "[POLLUTANTS]", 1, 8));
+            Assert.Equal("0.5", Cell(inp, "[LANDUSES]", 0, 2));
+            Assert.Equal("CURB", Cell(inp, "[BUILDUP]", 1, 6));
+            Assert.Equal("EMC", Cell(inp, "[WASHOFF]", 1, 2));
+            Assert.Equal("20", Cell(inp, "[WASHOFF]", 1, 6));
+            Assert.Equal("THEN CONDUIT C2 STATUS = CLOSED", Cell(inp, "[CONTROLS]", 2, 0));
+            Assert.Equal("Trunk", Cell(inp, "[TAGS]", 1, 2));
+            Assert.Equal("\"Main basin\" J1 \"Arial\" 10 1 0", Cell(inp, "[LABELS]", 0, 2));
+            Assert.Equal("\"No anchor\"  \"Courier New\" 8 0 1", Cell(inp, "[LABELS]", 1, 2));
+            Assert.Equal("G1", Cell(inp, "[SYMBOLS]", 0, 0));
+            Assert.Equal("C1 C2", Cell(inp, "[PROFILES]", 0, 1));
+            Assert.Equal("\"Outlet pipe\"", Cell(inp, "[PROFILES]", 1, 0));
+            TestFiles.AssertRoundTrip(inp);
+        }
+
+        [Theory]
+        [InlineData("Commercial     TSS       EXP", "Industrial     TSS       EXP", "undefined land use Industrial")]
+        [InlineData("Commercial     TSS       EXP", "Commercial     Zinc      EXP", "undefined pollutant Zinc")]
+        public void RefusesBuildupOfUndefinedLandUseOrPollutant(string line, string bad, string error)
+        {
+            SWMM5INP inp = TestFiles.Copy("quality.inp");
+            string path = Path.Combine(inp.sPath, inp.sFileName);
+            File.WriteAllText(path, File.ReadAllText(path).Replace(line, bad));
+            Assert.False(inp.Read());
+            Assert.Contains("  ERROR 209: " + error, File.ReadAllText(Path.Combine(inp.sPath, "quality_Error.rpt")));
+        }
+
+        [Fact]
+        public void ReportTableRowsSummarisesTheReadFile()
+        {
+            string report = TestFiles.Read("quality.inp").reportTableRows();
+            Assert.Contains("  [POLLUTANTS]: 2 rows." + Environment.NewLine, report);
+            Assert.Contains("  [SYMBOLS]: 1 row." + Environment.NewLine, report);
+            Assert.Contains("  [BACKDROP]: empty." + Environment.NewLine, report);
+        }
+    }
+}

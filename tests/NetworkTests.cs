@@ -7,43 +7,38 @@ namespace EvnoMex.Tests
 {
     public class NetworkTests
     {
-        static string Cell(SWMM5INP inp, string section, int row, int col)
-        {
-            return inp.TokensTable[inp.get_ktokens(section)][row, col];
-        }
-
         [Fact]
         public void NetworkSectionsReadAndRoundTrip()
         {
             SWMM5INP inp = TestFiles.Read("network.inp");
-            Assert.Equal("100.00", Cell(inp, "[JUNCTIONS]", 0, 1));
-            Assert.Equal("200", Cell(inp, "[JUNCTIONS]", 0, 5));
+            Assert.Equal("100.00", TestFiles.Cell(inp, "[JUNCTIONS]", 0, 1));
+            Assert.Equal("200", TestFiles.Cell(inp, "[JUNCTIONS]", 0, 5));
             // a FREE outfall after a TIDAL one, an outfall without route-to after one with it
-            Assert.Equal("Tide1", Cell(inp, "[OUTFALLS]", 0, 3));
-            Assert.Equal("FREE  NO S1", Cell(inp, "[OUTFALLS]", 1, 2) + " " + Cell(inp, "[OUTFALLS]", 1, 3) + " " + Cell(inp, "[OUTFALLS]", 1, 4) + " " + Cell(inp, "[OUTFALLS]", 1, 5));
-            Assert.Equal("", Cell(inp, "[OUTFALLS]", 2, 5));
-            Assert.Equal("84.5", Cell(inp, "[OUTFALLS]", 3, 3));
-            Assert.Equal("1000 0.5 20", Cell(inp, "[STORAGE]", 1, 5) + " " + Cell(inp, "[STORAGE]", 1, 6) + " " + Cell(inp, "[STORAGE]", 1, 7));
-            Assert.StartsWith("DivCurve ", Cell(inp, "[DIVIDERS]", 2, 4));
-            Assert.Equal("OFF", Cell(inp, "[PUMPS]", 0, 4));
-            Assert.Equal("WeirCurve", Cell(inp, "[WEIRS]", 1, 12));
-            Assert.Equal("RatingCurve", Cell(inp, "[OUTLETS]", 2, 5));
-            Assert.Equal("12 0.6", Cell(inp, "[OUTLETS]", 1, 5) + " " + Cell(inp, "[OUTLETS]", 1, 6));
-            Assert.Equal(".5 0", Cell(inp, "[LOSSES]", 0, 1) + " " + Cell(inp, "[LOSSES]", 0, 2));
-            Assert.Equal("2 4", Cell(inp, "[XSECTIONS]", 0, 6) + " " + Cell(inp, "[XSECTIONS]", 0, 7));
-            Assert.Equal("T1", Cell(inp, "[XSECTIONS]", 2, 2));
-            Assert.Equal("5", Cell(inp, "[XSECTIONS]", 3, 4));
+            Assert.Equal("Tide1", TestFiles.Cell(inp, "[OUTFALLS]", 0, 3));
+            Assert.Equal("FREE  NO S1", TestFiles.Cell(inp, "[OUTFALLS]", 1, 2) + " " + TestFiles.Cell(inp, "[OUTFALLS]", 1, 3) + " " + TestFiles.Cell(inp, "[OUTFALLS]", 1, 4) + " " + TestFiles.Cell(inp, "[OUTFALLS]", 1, 5));
+            Assert.Equal("", TestFiles.Cell(inp, "[OUTFALLS]", 2, 5));
+            Assert.Equal("84.5", TestFiles.Cell(inp, "[OUTFALLS]", 3, 3));
+            Assert.Equal("1000 0.5 20", TestFiles.Cell(inp, "[STORAGE]", 1, 5) + " " + TestFiles.Cell(inp, "[STORAGE]", 1, 6) + " " + TestFiles.Cell(inp, "[STORAGE]", 1, 7));
+            Assert.StartsWith("DivCurve ", TestFiles.Cell(inp, "[DIVIDERS]", 2, 4));
+            Assert.Equal("OFF", TestFiles.Cell(inp, "[PUMPS]", 0, 4));
+            Assert.Equal("WeirCurve", TestFiles.Cell(inp, "[WEIRS]", 1, 12));
+            Assert.Equal("RatingCurve", TestFiles.Cell(inp, "[OUTLETS]", 2, 5));
+            Assert.Equal("12 0.6", TestFiles.Cell(inp, "[OUTLETS]", 1, 5) + " " + TestFiles.Cell(inp, "[OUTLETS]", 1, 6));
+            Assert.Equal(".5 0", TestFiles.Cell(inp, "[LOSSES]", 0, 1) + " " + TestFiles.Cell(inp, "[LOSSES]", 0, 2));
+            Assert.Equal("2 4", TestFiles.Cell(inp, "[XSECTIONS]", 0, 6) + " " + TestFiles.Cell(inp, "[XSECTIONS]", 0, 7));
+            Assert.Equal("T1", TestFiles.Cell(inp, "[XSECTIONS]", 2, 2));
+            Assert.Equal("5", TestFiles.Cell(inp, "[XSECTIONS]", 3, 4));
             Assert.Equal(7, inp.TokensRow[inp.get_ktokens("[TRANSECTS]")]);
-            Assert.Equal("GR 14.00    60.00", Cell(inp, "[TRANSECTS]", 6, 0));
-            Assert.Equal("2.5 DailyPat", Cell(inp, "[INFLOWS]", 0, 6) + " " + Cell(inp, "[INFLOWS]", 0, 7));
-            Assert.Equal("\"\" \"DailyPat\" \"\"", Cell(inp, "[DWF]", 1, 3));
-            Assert.Equal("UH1", Cell(inp, "[RDII]", 0, 1));
-            Assert.Equal("Jul Medium 0.2", Cell(inp, "[HYDROGRAPHS]", 2, 1) + " " + Cell(inp, "[HYDROGRAPHS]", 2, 2) + " " + Cell(inp, "[HYDROGRAPHS]", 2, 8));
-            Assert.Equal("C = TSS * exp(-0.1*HRT)", Cell(inp, "[TREATMENT]", 0, 2));
-            Assert.Equal("10 5", Cell(inp, "[CURVES]", 4, 2) + " " + Cell(inp, "[CURVES]", 4, 3));
-            Assert.Equal(".5", Cell(inp, "[CURVES]", 8, 2));
-            Assert.Equal("850.5", Cell(inp, "[VERTICES]", 0, 2));
-            Assert.Equal("S1", Cell(inp, "[Polygons]", 2, 0));
+            Assert.Equal("GR 14.00    60.00", TestFiles.Cell(inp, "[TRANSECTS]", 6, 0));
+            Assert.Equal("2.5 DailyPat", TestFiles.Cell(inp, "[INFLOWS]", 0, 6) + " " + TestFiles.Cell(inp, "[INFLOWS]", 0, 7));
+            Assert.Equal("\"\" \"DailyPat\" \"\"", TestFiles.Cell(inp, "[DWF]", 1, 3));
+            Assert.Equal("UH1", TestFiles.Cell(inp, "[RDII]", 0, 1));
+            Assert.Equal("Jul Medium 0.2", TestFiles.Cell(inp, "[HYDROGRAPHS]", 2, 1) + " " + TestFiles.Cell(inp, "[HYDROGRAPHS]", 2, 2) + " " + TestFiles.Cell(inp, "[HYDROGRAPHS]", 2, 8));
+            Assert.Equal("C = TSS * exp(-0.1*HRT)", TestFiles.Cell(inp, "[TREATMENT]", 0, 2));
+            Assert.Equal("10 5", TestFiles.Cell(inp, "[CURVES]", 4, 2) + " " + TestFiles.Cell(inp, "[CURVES]", 4, 3));
+            Assert.Equal(".5", TestFiles.Cell(inp, "[CURVES]", 8, 2));
+            Assert.Equal("850.5", TestFiles.Cell(inp, "[VERTICES]", 0, 2));
+            Assert.Equal("S1", TestFiles.Cell(inp, "[Polygons]", 2, 0));
             TestFiles.AssertRoundTrip(inp);
         }
 
@@ -72,7 +67,7 @@ namespace EvnoMex.Tests
             Assert.Equal(2, inp.CheckMissingCoordinates(true));
             Assert.Contains("  S1 squared polygon added at outlet node J2 with area = 4.000 acres", inp.ErrorMsg);
             Assert.Equal(8, inp.TokensRow[kp]);
-            Assert.Equal("S1 408.760 508.710", Cell(inp, "[Polygons]", 3, 0) + " " + Cell(inp, "[Polygons]", 3, 1) + " " + Cell(inp, "[Polygons]", 3, 2));
+            Assert.Equal("S1 408.760 508.710", TestFiles.Cell(inp, "[Polygons]", 3, 0) + " " + TestFiles.Cell(inp, "[Polygons]", 3, 1) + " " + TestFiles.Cell(inp, "[Polygons]", 3, 2));
         }
 
         [Fact]
@@ -82,8 +77,8 @@ namespace EvnoMex.Tests
             Assert.Equal("", inp.DetectDuplicatedNodes(0.01, false));
             Assert.StartsWith("Warning: There are 1 nodes at duplicated positions.", inp.DetectDuplicatedNodes(0.1, false));
             Assert.Contains("Replacing Node J2 by J1", inp.DetectDuplicatedNodes(0.1, true));
-            Assert.Equal("J1", Cell(inp, "[CONDUITS]", 0, 1));
-            Assert.Equal("J1", Cell(inp, "[SUBCATCHMENTS]", 0, 2));
+            Assert.Equal("J1", TestFiles.Cell(inp, "[CONDUITS]", 0, 1));
+            Assert.Equal("J1", TestFiles.Cell(inp, "[SUBCATCHMENTS]", 0, 2));
             Assert.Equal(-1, inp.get_krow1(inp.get_ktokens("[JUNCTIONS]"), 0, "J2"));
             Assert.Equal(-1, inp.get_krow1(inp.get_ktokens("[COORDINATES]"), 0, "J2"));
             Assert.Equal(3, inp.TokensRow[inp.get_ktokens("[COORDINATES]")]);

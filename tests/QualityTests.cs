@@ -10,30 +10,25 @@ namespace EvnoMex.Tests
     /// </summary>
     public class QualityTests
     {
-        static string Cell(SWMM5INP inp, string section, int row, int col)
-        {
-            return inp.TokensTable[inp.get_ktokens(section)][row, col];
-        }
-
         [Fact]
         public void ReadsQualityAndMapLayersAndWritesThemBack()
         {
             SWMM5INP inp = TestFiles.Read("quality.inp");
-            Assert.Equal("MG/L", Cell(inp, "[POLLUTANTS]", 0, 1));
-            Assert.Null(Cell(inp, "[POLLUTANTS]", 0, 6));
-            Assert.Equal("TSS", Cell(inp, "[POLLUTANTS]", 1, 7));
-            Assert.Equal("0.2", Cell(inp, "[POLLUTANTS]", 1, 8));
-            Assert.Equal("0.5", Cell(inp, "[LANDUSES]", 0, 2));
-            Assert.Equal("CURB", Cell(inp, "[BUILDUP]", 1, 6));
-            Assert.Equal("EMC", Cell(inp, "[WASHOFF]", 1, 2));
-            Assert.Equal("20", Cell(inp, "[WASHOFF]", 1, 6));
-            Assert.Equal("THEN CONDUIT C2 STATUS = CLOSED", Cell(inp, "[CONTROLS]", 2, 0));
-            Assert.Equal("Trunk", Cell(inp, "[TAGS]", 1, 2));
-            Assert.Equal("\"Main basin\" J1 \"Arial\" 10 1 0", Cell(inp, "[LABELS]", 0, 2));
-            Assert.Equal("\"No anchor\"  \"Courier New\" 8 0 1", Cell(inp, "[LABELS]", 1, 2));
-            Assert.Equal("G1", Cell(inp, "[SYMBOLS]", 0, 0));
-            Assert.Equal("C1 C2", Cell(inp, "[PROFILES]", 0, 1));
-            Assert.Equal("\"Outlet pipe\"", Cell(inp, "[PROFILES]", 1, 0));
+            Assert.Equal("MG/L", TestFiles.Cell(inp, "[POLLUTANTS]", 0, 1));
+            Assert.Null(TestFiles.Cell(inp, "[POLLUTANTS]", 0, 6));
+            Assert.Equal("TSS", TestFiles.Cell(inp, "[POLLUTANTS]", 1, 7));
+            Assert.Equal("0.2", TestFiles.Cell(inp, "[POLLUTANTS]", 1, 8));
+            Assert.Equal("0.5", TestFiles.Cell(inp, "[LANDUSES]", 0, 2));
+            Assert.Equal("CURB", TestFiles.Cell(inp, "[BUILDUP]", 1, 6));
+            Assert.Equal("EMC", TestFiles.Cell(inp, "[WASHOFF]", 1, 2));
+            Assert.Equal("20", TestFiles.Cell(inp, "[WASHOFF]", 1, 6));
+            Assert.Equal("THEN CONDUIT C2 STATUS = CLOSED", TestFiles.Cell(inp, "[CONTROLS]", 2, 0));
+            Assert.Equal("Trunk", TestFiles.Cell(inp, "[TAGS]", 1, 2));
+            Assert.Equal("\"Main basin\" J1 \"Arial\" 10 1 0", TestFiles.Cell(inp, "[LABELS]", 0, 2));
+            Assert.Equal("\"No anchor\"  \"Courier New\" 8 0 1", TestFiles.Cell(inp, "[LABELS]", 1, 2));
+            Assert.Equal("G1", TestFiles.Cell(inp, "[SYMBOLS]", 0, 0));
+            Assert.Equal("C1 C2", TestFiles.Cell(inp, "[PROFILES]", 0, 1));
+            Assert.Equal("\"Outlet pipe\"", TestFiles.Cell(inp, "[PROFILES]", 1, 0));
             TestFiles.AssertRoundTrip(inp);
         }
 

@@ -6,33 +6,28 @@ namespace EvnoMex.Tests
 {
     public class SettingsTests
     {
-        static string Cell(SWMM5INP inp, string section, int row, int col)
-        {
-            return inp.TokensTable[inp.get_ktokens(section)][row, col];
-        }
-
         [Fact]
         public void SettingsSectionsReadWithDescriptionsAndRoundTrip()
         {
             SWMM5INP inp = TestFiles.Read("settings.inp");
-            Assert.Equal("\"rain.rff\"", Cell(inp, "[FILES]", 0, 2));
-            Assert.Equal("SAVE OUTFLOWS", Cell(inp, "[FILES]", 1, 0) + " " + Cell(inp, "[FILES]", 1, 1));
-            Assert.Equal("Recov", Cell(inp, "[EVAPORATION]", 1, 1));
-            Assert.Equal("34 0.5 0.6 1000.0 40.0 -5.0", Cell(inp, "[TEMPERATURE]", 2, 1));
-            Assert.Equal("TIMESERIES TS1", Cell(inp, "[RAINGAGES]", 0, 4).Trim());
+            Assert.Equal("\"rain.rff\"", TestFiles.Cell(inp, "[FILES]", 0, 2));
+            Assert.Equal("SAVE OUTFLOWS", TestFiles.Cell(inp, "[FILES]", 1, 0) + " " + TestFiles.Cell(inp, "[FILES]", 1, 1));
+            Assert.Equal("Recov", TestFiles.Cell(inp, "[EVAPORATION]", 1, 1));
+            Assert.Equal("34 0.5 0.6 1000.0 40.0 -5.0", TestFiles.Cell(inp, "[TEMPERATURE]", 2, 1));
+            Assert.Equal("TIMESERIES TS1", TestFiles.Cell(inp, "[RAINGAGES]", 0, 4).Trim());
             Assert.Equal(new[] { "FILE", "\"rain.dat\"", "STA1", "MM", "03/04/2020" },
-                Cell(inp, "[RAINGAGES]", 1, 4).Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries));
+                TestFiles.Cell(inp, "[RAINGAGES]", 1, 4).Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries));
             Assert.Equal(new[] { ";Gage fed by a series" }, inp.TokensTableDesc[inp.get_ktokens("[RAINGAGES]")][0]);
-            Assert.Equal("01/01/2020 01:30:00 1.250", Cell(inp, "[TIMESERIES]", 1, 1) + " " +
-                Cell(inp, "[TIMESERIES]", 1, 2) + " " + Cell(inp, "[TIMESERIES]", 1, 3));
-            Assert.Equal("37:30", Cell(inp, "[TIMESERIES]", 3, 2));
-            Assert.Equal("\"series.dat\"", Cell(inp, "[TIMESERIES]", 4, 2));
-            Assert.Equal("1 2 3 4 5 6 7", Cell(inp, "[PATTERNS]", 2, 2).Replace("   ", " "));
-            Assert.Equal("NONE", Cell(inp, "[REPORT]", 3, 1));
-            Assert.StartsWith("1 1 1 1 1 1 1.1", Cell(inp, "[ADJUSTMENTS]", 1, 2));
-            Assert.Equal("01/02/2020  06:00", Cell(inp, "[EVENTS]", 1, 0));
-            Assert.Equal("Meters", Cell(inp, "[MAP]", 1, 1));
-            Assert.Equal("\"back drop.jpg\"", Cell(inp, "[BACKDROP]", 0, 1));
+            Assert.Equal("01/01/2020 01:30:00 1.250", TestFiles.Cell(inp, "[TIMESERIES]", 1, 1) + " " +
+                TestFiles.Cell(inp, "[TIMESERIES]", 1, 2) + " " + TestFiles.Cell(inp, "[TIMESERIES]", 1, 3));
+            Assert.Equal("37:30", TestFiles.Cell(inp, "[TIMESERIES]", 3, 2));
+            Assert.Equal("\"series.dat\"", TestFiles.Cell(inp, "[TIMESERIES]", 4, 2));
+            Assert.Equal("1 2 3 4 5 6 7", TestFiles.Cell(inp, "[PATTERNS]", 2, 2).Replace("   ", " "));
+            Assert.Equal("NONE", TestFiles.Cell(inp, "[REPORT]", 3, 1));
+            Assert.StartsWith("1 1 1 1 1 1 1.1", TestFiles.Cell(inp, "[ADJUSTMENTS]", 1, 2));
+            Assert.Equal("01/02/2020  06:00", TestFiles.Cell(inp, "[EVENTS]", 1, 0));
+            Assert.Equal("Meters", TestFiles.Cell(inp, "[MAP]", 1, 1));
+            Assert.Equal("\"back drop.jpg\"", TestFiles.Cell(inp, "[BACKDROP]", 0, 1));
             TestFiles.AssertRoundTrip(inp);
         }
 

@@ -6,11 +6,6 @@ namespace EvnoMex.Tests
 {
     public class SubcatchTests
     {
-        static string Cell(SWMM5INP inp, string section, int row, int col)
-        {
-            return inp.TokensTable[inp.get_ktokens(section)][row, col];
-        }
-
         /// <summary>
         /// data/name copied to a new folder with one piece of text replaced.
         /// </summary>
@@ -26,26 +21,26 @@ namespace EvnoMex.Tests
         public void SubcatchmentSectionsReadAndRoundTrip()
         {
             SWMM5INP inp = TestFiles.Read("subcatch.inp");
-            Assert.Equal("S2", Cell(inp, "[SUBCATCHMENTS]", 0, 2));
-            Assert.Equal("J1", Cell(inp, "[SUBCATCHMENTS]", 1, 2));
-            Assert.Equal("4.500", Cell(inp, "[SUBCATCHMENTS]", 0, 3));
-            Assert.Equal("Pack1", Cell(inp, "[SUBCATCHMENTS]", 0, 8));
-            Assert.Equal("OUTLET", Cell(inp, "[SUBAREAS]", 0, 6));
-            Assert.Equal("IMPERVIOUS 60", Cell(inp, "[SUBAREAS]", 1, 6) + " " + Cell(inp, "[SUBAREAS]", 1, 7));
-            Assert.Equal("PERVIOUS 75", Cell(inp, "[SUBAREAS]", 2, 6) + " " + Cell(inp, "[SUBAREAS]", 2, 7));
-            Assert.Equal("10", Cell(inp, "[INFILTRATION]", 1, 5));
-            Assert.Equal("Evap", Cell(inp, "[AQUIFERS]", 0, 13));
+            Assert.Equal("S2", TestFiles.Cell(inp, "[SUBCATCHMENTS]", 0, 2));
+            Assert.Equal("J1", TestFiles.Cell(inp, "[SUBCATCHMENTS]", 1, 2));
+            Assert.Equal("4.500", TestFiles.Cell(inp, "[SUBCATCHMENTS]", 0, 3));
+            Assert.Equal("Pack1", TestFiles.Cell(inp, "[SUBCATCHMENTS]", 0, 8));
+            Assert.Equal("OUTLET", TestFiles.Cell(inp, "[SUBAREAS]", 0, 6));
+            Assert.Equal("IMPERVIOUS 60", TestFiles.Cell(inp, "[SUBAREAS]", 1, 6) + " " + TestFiles.Cell(inp, "[SUBAREAS]", 1, 7));
+            Assert.Equal("PERVIOUS 75", TestFiles.Cell(inp, "[SUBAREAS]", 2, 6) + " " + TestFiles.Cell(inp, "[SUBAREAS]", 2, 7));
+            Assert.Equal("10", TestFiles.Cell(inp, "[INFILTRATION]", 1, 5));
+            Assert.Equal("Evap", TestFiles.Cell(inp, "[AQUIFERS]", 0, 13));
             Assert.Equal(2, inp.TokensRow[inp.get_ktokens("[GROUNDWATER]")]);
-            Assert.Equal("6", Cell(inp, "[GROUNDWATER]", 0, 10));
-            Assert.Equal("0.001*(Hgw-5) + 0.2", Cell(inp, "[GWF]", 0, 2));
-            Assert.Equal("DEEP", Cell(inp, "[GWF]", 1, 1));
-            Assert.EndsWith("S3", Cell(inp, "[SNOWPACKS]", 3, 2));
+            Assert.Equal("6", TestFiles.Cell(inp, "[GROUNDWATER]", 0, 10));
+            Assert.Equal("0.001*(Hgw-5) + 0.2", TestFiles.Cell(inp, "[GWF]", 0, 2));
+            Assert.Equal("DEEP", TestFiles.Cell(inp, "[GWF]", 1, 1));
+            Assert.EndsWith("S3", TestFiles.Cell(inp, "[SNOWPACKS]", 3, 2));
             Assert.Equal(31, inp.TokensRow[inp.get_ktokens("[LID_CONTROLS]")]);
-            Assert.Equal("\"cell report.txt\"", Cell(inp, "[LID_USAGE]", 0, 8));
-            Assert.Equal("J1", Cell(inp, "[LID_USAGE]", 1, 9));
-            Assert.Equal("* 15", Cell(inp, "[LID_USAGE]", 2, 9) + " " + Cell(inp, "[LID_USAGE]", 2, 10));
-            Assert.Equal("Commercial 40", Cell(inp, "[COVERAGES]", 1, 1) + " " + Cell(inp, "[COVERAGES]", 1, 2));
-            Assert.Equal("Lead", Cell(inp, "[LOADINGS]", 1, 1));
+            Assert.Equal("\"cell report.txt\"", TestFiles.Cell(inp, "[LID_USAGE]", 0, 8));
+            Assert.Equal("J1", TestFiles.Cell(inp, "[LID_USAGE]", 1, 9));
+            Assert.Equal("* 15", TestFiles.Cell(inp, "[LID_USAGE]", 2, 9) + " " + TestFiles.Cell(inp, "[LID_USAGE]", 2, 10));
+            Assert.Equal("Commercial 40", TestFiles.Cell(inp, "[COVERAGES]", 1, 1) + " " + TestFiles.Cell(inp, "[COVERAGES]", 1, 2));
+            Assert.Equal("Lead", TestFiles.Cell(inp, "[LOADINGS]", 1, 1));
             int adj = inp.get_ktokens("[ADJUSTMENTS]");
             Assert.Equal("Rough", inp.TokensTable[adj][inp.get_krow1(adj, 0, "N-PERV"), 2]);
             TestFiles.AssertRoundTrip(inp);
@@ -59,8 +54,8 @@ namespace EvnoMex.Tests
             SWMM5INP inp = Variant("subcatch.inp", "HORTON", model);
             Assert.True(inp.Read(), inp.ErrorMsg);
             Assert.Equal(4, inp.TokensCol[inp.get_ktokens("[INFILTRATION]")]);
-            Assert.Equal(s1, Cell(inp, "[INFILTRATION]", 0, 1) + " " + Cell(inp, "[INFILTRATION]", 0, 2) + " " +
-                Cell(inp, "[INFILTRATION]", 0, 3));
+            Assert.Equal(s1, TestFiles.Cell(inp, "[INFILTRATION]", 0, 1) + " " + TestFiles.Cell(inp, "[INFILTRATION]", 0, 2) + " " +
+                TestFiles.Cell(inp, "[INFILTRATION]", 0, 3));
             TestFiles.AssertRoundTrip(inp);
         }
 

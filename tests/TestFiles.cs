@@ -41,6 +41,14 @@ namespace EvnoMex.Tests
         }
 
         /// <summary>
+        /// The cell of a section's table at row, col.
+        /// </summary>
+        public static string Cell(SWMM5INP inp, string section, int row, int col)
+        {
+            return inp.TokensTable[inp.get_ktokens(section)][row, col];
+        }
+
+        /// <summary>
         /// Writes the tables of inp as a new file, reads it with a new instance and checks that
         /// every table, with its descriptions, comes back the same.
         /// </summary>

@@ -76,6 +76,22 @@ double num(Row *r, int k)
     return k < r->ntok ? strtod(r->tok[k], NULL) : 0.0;
 }
 
+char *item(Row *r, int k)
+{
+    return r && k < r->ntok ? r->tok[k] : NULL;
+}
+
+char *rest(Row *r, int k)
+{
+    char *p = r->text;
+    for (int j = 0; j < k && j < r->ntok; j++) {
+        while (*p == ' ' || *p == '\t') p++;
+        p += strlen(r->tok[j]);
+    }
+    while (*p == ' ' || *p == '\t') p++;
+    return p;
+}
+
 int keyword(const char *s, const char *const list[])
 {
     for (int i = 0; s && list[i]; i++)
@@ -199,6 +215,11 @@ int check_num(Row *r, int k)
     if (k >= r->ntok || is_num(r->tok[k])) return 1;
     report_error(E_NUMBER, r, "invalid number %s", r->tok[k]);
     return 0;
+}
+
+void check_nums(Row *r, int from, int to)
+{
+    for (int k = from; k < to; k++) check_num(r, k);
 }
 
 int check_ref(Row *r, int k, int kind)

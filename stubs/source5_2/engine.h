@@ -56,6 +56,7 @@ enum ErrorCode {
 void report_error(int code, Row *r, const char *fmt, ...);
 int  need(Row *r, int n);                 /* 1 when the line has n items, else reports E_ITEMS */
 int  check_num(Row *r, int k);            /* 1 when item k is absent or a number, else E_NUMBER */
+void check_nums(Row *r, int from, int to); /* check_num on items from .. to - 1 */
 int  check_ref(Row *r, int k, int kind);  /* index of the object item k names, else E_NAME, -1 */
 int  check_key(Row *r, int k, const char *const list[]);  /* keyword index, else E_KEYWORD, -1 */
 
@@ -63,6 +64,8 @@ int  check_key(Row *r, int k, const char *const list[]);  /* keyword index, else
 int    same(const char *a, const char *b);           /* equal, case ignored */
 int    is_num(const char *s);
 double num(Row *r, int k);                           /* item k as a number, 0 when absent */
+char  *item(Row *r, int k);                          /* item k, NULL when absent */
+char  *rest(Row *r, int k);                          /* the line's text from item k on */
 int    keyword(const char *s, const char *const list[]);  /* index in a NULL-ended list, or -1 */
 char  *unquote(const char *s);                       /* the item without its double quotes */
 void  *keep(void *p);                                /* memory freed by close_InputFile */

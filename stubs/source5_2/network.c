@@ -68,11 +68,6 @@ static int opt_ref(Row *r, int k, int kind)
     return check_ref(r, k, kind);
 }
 
-static const char *item(Row *r, int k)
-{
-    return r && k < r->ntok ? r->tok[k] : "";
-}
-
 static int ref(Row *r, int k, int kind)
 {
     return r && k < r->ntok ? find(kind, r->tok[k]) : -1;
@@ -95,16 +90,6 @@ static int pollutant(Row *r, int k, int report)
 }
 
 /* The line's text from item k on. */
-static char *rest(Row *r, int k)
-{
-    char *p = r->text;
-    for (int i = 0; i <= k; i++) {
-        while (*p == ' ' || *p == '\t') p++;
-        if (i < k) p += strlen(r->tok[i]);
-    }
-    return p;
-}
-
 /* Index of the first depth item of a divider of type t. */
 static int divider_depths(int t)
 {

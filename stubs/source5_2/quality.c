@@ -30,12 +30,6 @@ static double flag(Row *r, int k)
     return yes >= 0 ? yes : num(r, k);
 }
 
-/* Reports the items of k0..k1 (inclusive) that are not numbers. */
-static void check_nums(Row *r, int k0, int k1)
-{
-    for (int k = k0; k <= k1; k++) check_num(r, k);
-}
-
 /* Buildup and washoff rows: land use, pollutant, function keyword, coefficients. */
 static void check_loads(int section, int n, const char *const funcs[])
 {
@@ -46,12 +40,12 @@ static void check_loads(int section, int n, const char *const funcs[])
         check_ref(r, 1, K_POLLUT);
         int f = check_key(r, 2, funcs);
         if (section == S_BUILDUP) {
-            check_nums(r, 3, 4);
+            check_nums(r, 3, 5);
             if (f == 4) check_ref(r, 5, K_TSERIES);   /* EXT: C3 names a time series */
             else check_num(r, 5);
             check_key(r, 6, PerUnits);
         } else
-            check_nums(r, 3, 6);
+            check_nums(r, 3, 7);
     }
 }
 
@@ -61,12 +55,12 @@ void check_quality(void)
         Row *r = row(S_POLLUTANTS, i);
         if (!need(r, 6)) continue;
         check_key(r, 1, Units);
-        check_nums(r, 2, 5);
+        check_nums(r, 2, 6);
         if (r->ntok > 6) check_key(r, 6, YesNo);
         if (r->ntok > 7 && strcmp(r->tok[7], "*")) check_ref(r, 7, K_POLLUT);
-        check_nums(r, 8, 10);
+        check_nums(r, 8, 11);
     }
-    for (int i = 0; i < nrows(S_LANDUSES); i++) check_nums(row(S_LANDUSES, i), 1, 3);
+    for (int i = 0; i < nrows(S_LANDUSES); i++) check_nums(row(S_LANDUSES, i), 1, 4);
     check_loads(S_BUILDUP, 7, BuildupFuncs);
     check_loads(S_WASHOFF, 5, WashoffFuncs);
     for (int i = 0; i < nrows(S_CONTROLS); i++) check_key(row(S_CONTROLS, i), 0, RuleWords);
@@ -79,7 +73,7 @@ void check_quality(void)
     for (int i = 0; i < nrows(S_LABELS); i++) {
         Row *r = row(S_LABELS, i);
         if (!need(r, 3)) continue;
-        check_nums(r, 0, 1);
+        check_nums(r, 0, 2);
         int k = label_font(r);
         if (k == 4 && *unquote(r->tok[3])) check_ref(r, 3, K_NODE);
         check_num(r, k + 1);
@@ -90,7 +84,7 @@ void check_quality(void)
         Row *r = row(S_SYMBOLS, i);
         if (!need(r, 3)) continue;
         check_ref(r, 0, K_GAGE);
-        check_nums(r, 1, 2);
+        check_nums(r, 1, 3);
     }
     for (int i = 0; i < nrows(S_PROFILES); i++) {
         Row *r = row(S_PROFILES, i);

@@ -44,11 +44,6 @@ static Row *line_of(int section, const char *const keys[], int code)
     return found;
 }
 
-static char *item(Row *r, int k)
-{
-    return r && k < r->ntok ? r->tok[k] : NULL;
-}
-
 static int temp_code(Row *r)
 {
     int k = keyword(r->tok[0], TempKeys);
@@ -145,11 +140,6 @@ static int pattern_factors(int i, int want, double *value)
     return n;
 }
 
-static void check_nums(Row *r, int from)
-{
-    for (int k = from; k < r->ntok; k++) check_num(r, k);
-}
-
 static void check_date(Row *r, int k)
 {
     int y, m, d;
@@ -173,7 +163,7 @@ void check_settings(void)
         static const int items[] = { 2, 13, 2, 1, 1, 2, 2 };
         int k = check_key(r, 0, EvapKeys);
         if (k < 0 || !need(r, items[k])) continue;
-        if (k == 0 || k == 1 || k == 4) check_nums(r, 1);
+        if (k == 0 || k == 1 || k == 4) check_nums(r, 1, r->ntok);
         if (k == 2) check_ref(r, 1, K_TSERIES);
         if (k == 5) check_ref(r, 1, K_PATTERN);
         if (k == 6) check_key(r, 1, NoYes);
@@ -183,13 +173,13 @@ void check_settings(void)
         if (k < 0 || !need(r, k == 3 ? 7 : 2)) continue;
         if (k == 0) check_ref(r, 1, K_TSERIES);
         if (k == 1) check_date(r, 2);
-        if (k == 2 && check_key(r, 1, WindKeys) == 0 && need(r, 14)) check_nums(r, 2);
-        if (k == 3) check_nums(r, 1);
-        if (k == 4 && check_key(r, 1, AdcKeys) >= 0 && need(r, 12)) check_nums(r, 2);
+        if (k == 2 && check_key(r, 1, WindKeys) == 0 && need(r, 14)) check_nums(r, 2, r->ntok);
+        if (k == 3) check_nums(r, 1, r->ntok);
+        if (k == 4 && check_key(r, 1, AdcKeys) >= 0 && need(r, 12)) check_nums(r, 2, r->ntok);
     }
     for (int i = 0; (r = row(S_ADJUSTMENTS, i)); i++) {
         int k = check_key(r, 0, AdjustKeys);
-        if (k >= 0 && k < 4 && need(r, 13)) check_nums(r, 1);
+        if (k >= 0 && k < 4 && need(r, 13)) check_nums(r, 1, r->ntok);
         if (k >= 4 && need(r, 3)) check_ref(r, 1, K_SUBCATCH), check_ref(r, 2, K_PATTERN);
     }
     for (int i = 0; (r = row(S_RAINGAGES, i)); i++) {
@@ -212,19 +202,19 @@ void check_settings(void)
     }
     for (int i = 0; (r = row(S_MAP, i)); i++) {
         int k = check_key(r, 0, MapKeys);
-        if (k == 0 && need(r, 5)) check_nums(r, 1);
+        if (k == 0 && need(r, 5)) check_nums(r, 1, r->ntok);
         if (k == 1 && need(r, 2)) check_key(r, 1, MapUnits);
     }
     for (int i = 0; (r = row(S_BACKDROP, i)); i++) {
         int k = check_key(r, 0, BackdropKeys);
-        if (k >= 0 && need(r, 2) && k != 0 && k != 2) check_nums(r, 1);
+        if (k >= 0 && need(r, 2) && k != 0 && k != 2) check_nums(r, 1, r->ntok);
     }
     for (int i = 0; (r = row(S_EVENTS, i)); i++)
         if (need(r, 4)) check_date(r, 0), check_time(r, 1), check_date(r, 2), check_time(r, 3);
     for (int i = 0; (r = row(S_PATTERNS, i)); i++) {
         int first = def_row(K_PATTERN, find(K_PATTERN, r->tok[0])) == r;
         if (first && need(r, 2)) check_key(r, 1, PatternTypes);
-        check_nums(r, keyword(item(r, 1), PatternTypes) >= 0 ? 2 : 1);
+        check_nums(r, keyword(item(r, 1), PatternTypes) >= 0 ? 2 : 1, r->ntok);
     }
     build_series();
 }

@@ -25,12 +25,6 @@ static const struct { size_t at; int n; } Layers[] = {
     { offsetof(LID_Control, drainCoeff), 4 }, { offsetof(LID_Control, drainMatThickness), 3 },
     { 0, 0 } };
 
-/* Item k of a row, NULL when absent. */
-static char *item(Row *r, int k)
-{
-    return r && k < r->ntok ? r->tok[k] : NULL;
-}
-
 /* Two names are the same object's, case and double quotes ignored. */
 static int names(const char *a, const char *b)
 {
@@ -54,18 +48,6 @@ static Row *row_of(int section, int kind, int i)
 static void fill(double *v, Row *r, int k, int n)
 {
     for (int j = 0; j < n; j++) v[j] = num(r, k + j);
-}
-
-/* The text of a row after its first k items. */
-static char *rest(Row *r, int k)
-{
-    char *p = r->text;
-    for (int j = 0; j < k && j < r->ntok; j++) {
-        while (*p == ' ' || *p == '\t') p++;
-        p += strlen(r->tok[j]);
-    }
-    while (*p == ' ' || *p == '\t') p++;
-    return p;
 }
 
 /* The infiltration model in [OPTIONS]: 0 Horton, 1 Green-Ampt, 2 curve number. */
@@ -113,12 +95,6 @@ static int npairs(int section)
     for (int j = 0; j < nrows(section); j++)
         n += row(section, j)->ntok > 1 ? (row(section, j)->ntok - 1) / 2 : 0;
     return n;
-}
-
-/* Checks items from..to-1 of a row as numbers. */
-static void check_nums(Row *r, int from, int to)
-{
-    for (int k = from; k < to; k++) check_num(r, k);
 }
 
 /* A node or subcatchment name (subcatchment outlet, LID drain-to): reports it if neither. */

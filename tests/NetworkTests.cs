@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using EvnoMex;
 using Xunit;
 
@@ -45,12 +44,8 @@ namespace EvnoMex.Tests
         [Fact]
         public void ConduitToAnUndefinedNodeIsRefused()
         {
-            SWMM5INP inp = TestFiles.Copy("network.inp");
-            string path = Path.Combine(inp.sPath, inp.sFileName);
-            File.WriteAllText(path, File.ReadAllText(path).Replace("C8               J3         O2", "C8               J3         O9"));
-            Assert.False(inp.Read());
-            string report = File.ReadAllText(Path.Combine(inp.sPath, "network_Error.rpt"));
-            Assert.Contains("  ERROR 209: undefined node O9", report);
+            TestFiles.AssertRefused("network.inp", "C8               J3         O2", "C8               J3         O9",
+                "  ERROR 209: undefined node O9");
         }
 
         [Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using EvnoMex;
 using Xunit;
 
@@ -37,11 +36,7 @@ namespace EvnoMex.Tests
         [InlineData("Commercial     TSS       EXP", "Commercial     Zinc      EXP", "undefined pollutant Zinc")]
         public void RefusesBuildupOfUndefinedLandUseOrPollutant(string line, string bad, string error)
         {
-            SWMM5INP inp = TestFiles.Copy("quality.inp");
-            string path = Path.Combine(inp.sPath, inp.sFileName);
-            File.WriteAllText(path, File.ReadAllText(path).Replace(line, bad));
-            Assert.False(inp.Read());
-            Assert.Contains("  ERROR 209: " + error, File.ReadAllText(Path.Combine(inp.sPath, "quality_Error.rpt")));
+            TestFiles.AssertRefused("quality.inp", line, bad, "  ERROR 209: " + error);
         }
 
         [Fact]

@@ -1,4 +1,3 @@
-using System.IO;
 using EvnoMex;
 using Xunit;
 
@@ -6,17 +5,6 @@ namespace EvnoMex.Tests
 {
     public class SubcatchTests
     {
-        /// <summary>
-        /// data/name copied to a new folder with one piece of text replaced.
-        /// </summary>
-        static SWMM5INP Variant(string name, string text, string by)
-        {
-            SWMM5INP inp = TestFiles.Copy(name);
-            string path = Path.Combine(inp.sPath, name);
-            File.WriteAllText(path, File.ReadAllText(path).Replace(text, by));
-            return inp;
-        }
-
         [Fact]
         public void SubcatchmentSectionsReadAndRoundTrip()
         {
@@ -51,7 +39,7 @@ namespace EvnoMex.Tests
         [InlineData("CURVE_NUMBER", "3.00 .5 4.00")]
         public void InfiltrationFollowsTheModelInOptions(string model, string s1)
         {
-            SWMM5INP inp = Variant("subcatch.inp", "HORTON", model);
+            SWMM5INP inp = TestFiles.Copy("subcatch.inp", "HORTON", model);
             Assert.True(inp.Read(), inp.ErrorMsg);
             Assert.Equal(4, inp.TokensCol[inp.get_ktokens("[INFILTRATION]")]);
             Assert.Equal(s1, TestFiles.Cell(inp, "[INFILTRATION]", 0, 1) + " " + TestFiles.Cell(inp, "[INFILTRATION]", 0, 2) + " " +
@@ -64,9 +52,7 @@ namespace EvnoMex.Tests
         [InlineData("G1               O1", "G1               X9", "ERROR 209: undefined node or subcatchment X9")]
         public void SubcatchmentWithUndefinedGageOrOutletIsRefused(string text, string by, string error)
         {
-            SWMM5INP inp = Variant("subcatch.inp", text, by);
-            Assert.False(inp.Read());
-            Assert.Contains(error, File.ReadAllText(Path.Combine(inp.sPath, "subcatch_Error.rpt")));
+            TestFiles.AssertRefused("subcatch.inp", text, by, error);
         }
     }
 }

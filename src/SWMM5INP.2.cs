@@ -290,7 +290,7 @@ namespace EvnoMex
                         inflowData[1] = "FLOW";
                     else
                         inflowData[1] = Marshal.PtrToStringAnsi(pullPolluteID(nodesPull.constit));
-                    inflowData[2] = Marshal.PtrToStringAnsi(pullTimeID(nodesPull.TimeSeriesIndex, 0));
+                    inflowData[2] = nodesPull.TimeSeriesIndex != -1 ? Marshal.PtrToStringAnsi(pullTimeID(nodesPull.TimeSeriesIndex, 0)) : "\"\"";
                     switch (nodesPull.Itype)
                     {
                         case 5:
@@ -586,7 +586,7 @@ namespace EvnoMex
 
                         // store information about the pull
                         pull_Pump(ref pump, linkPull.subIndex);
-                        linkX.pumpSCurve = Marshal.PtrToStringAnsi(pullCurveID(pump.pumpCurve));
+                        linkX.pumpSCurve = pump.pumpCurve != -1 ? Marshal.PtrToStringAnsi(pullCurveID(pump.pumpCurve)) : "*";
 
                         TokensTable[token_plinks][plinks, 0] = pullString;
                         TokensTable[token_plinks][plinks, 1] = Marshal.PtrToStringAnsi(pullNodeID(linkPull.node1));
@@ -846,7 +846,7 @@ namespace EvnoMex
                         // DUMMY or IRREGULAR or FROM EGG-TYPE to SEMICIRCULAR
                         TokensTable[token_xsection][xslinks, 3] = "0";
                     else if (xSection.type == 23)                                           // CUSTOM
-                        TokensTable[token_xsection][xslinks, 3] = Marshal.PtrToStringAnsi(pullTransectID(xSection.transect));
+                        TokensTable[token_xsection][xslinks, 3] = Marshal.PtrToStringAnsi(pullCurveID(xSection.transect));
                     else if (xSection.type == 24)                                           // FORCE_MAIN
                         TokensTable[token_xsection][xslinks, 3] = xSection.rBot.ToString();
                     else if (xSection.type == 2 || xSection.type == 5)                      // FILLED-CIRCULAR or TRAPEZOIDAL

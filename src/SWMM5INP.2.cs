@@ -144,9 +144,9 @@ namespace EvnoMex
                         TokensTable[token_jnodes][jnodes, 0] = pullString;
                         TokensTable[token_jnodes][jnodes, 1] = nodesPull.invertElev.ToString("F2", CultureInfo.InvariantCulture);
                         TokensTable[token_jnodes][jnodes, 2] = nodesPull.fullDepth.ToString("F2", CultureInfo.InvariantCulture);
-                        TokensTable[token_jnodes][jnodes, 3] = nodesPull.initDepth.ToString();
-                        TokensTable[token_jnodes][jnodes, 4] = nodesPull.surDepth.ToString();
-                        TokensTable[token_jnodes][jnodes, 5] = nodesPull.pondedArea.ToString();
+                        TokensTable[token_jnodes][jnodes, 3] = nodesPull.initDepth.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[token_jnodes][jnodes, 4] = nodesPull.surDepth.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[token_jnodes][jnodes, 5] = nodesPull.pondedArea.ToString(CultureInfo.InvariantCulture);
                         jnodes++;
                         break;
 
@@ -185,10 +185,10 @@ namespace EvnoMex
                             nodeX.routeName = Marshal.PtrToStringAnsi(pullSubID(outX.routeTo));
 
                         TokensTable[token_snodes][onodes, 0] = pullString;
-                        TokensTable[token_snodes][onodes, 1] = nodesPull.invertElev.ToString();
+                        TokensTable[token_snodes][onodes, 1] = nodesPull.invertElev.ToString(CultureInfo.InvariantCulture);
                         TokensTable[token_snodes][onodes, 2] = nodeX.OSType;
                         if (outX.type == 2)
-                            TokensTable[token_snodes][onodes, 3] = outX.fixedStage.ToString();
+                            TokensTable[token_snodes][onodes, 3] = outX.fixedStage.ToString(CultureInfo.InvariantCulture);
                         else
                             TokensTable[token_snodes][onodes, 3] = nodeX.stageName;
                         // The flap gate is stored as a char. Only the NUL character counts as
@@ -220,18 +220,18 @@ namespace EvnoMex
                         }
 
                         TokensTable[token_dnodes][snodes, 0] = pullString;
-                        TokensTable[token_dnodes][snodes, 1] = nodesPull.invertElev.ToString();
-                        TokensTable[token_dnodes][snodes, 2] = nodesPull.fullDepth.ToString();
-                        TokensTable[token_dnodes][snodes, 3] = nodesPull.initDepth.ToString();
+                        TokensTable[token_dnodes][snodes, 1] = nodesPull.invertElev.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[token_dnodes][snodes, 2] = nodesPull.fullDepth.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[token_dnodes][snodes, 3] = nodesPull.initDepth.ToString(CultureInfo.InvariantCulture);
                         TokensTable[token_dnodes][snodes, 4] = nodeX.SSType;
                         if (nodeX.SSType.Equals("FUNCTIONAL"))
-                            TokensTable[token_dnodes][snodes, 5] = storeX.aCoeff.ToString();
+                            TokensTable[token_dnodes][snodes, 5] = storeX.aCoeff.ToString(CultureInfo.InvariantCulture);
                         else
                             TokensTable[token_dnodes][snodes, 5] = nodeX.stageName;
-                        TokensTable[token_dnodes][snodes, 6] = nodeX.SSType.Equals("FUNCTIONAL") ? storeX.aExpon.ToString() : ""; // exponent
-                        TokensTable[token_dnodes][snodes, 7] = nodeX.SSType.Equals("FUNCTIONAL") ? storeX.aConst.ToString() : ""; // constant
-                        TokensTable[token_dnodes][snodes, 8] = nodesPull.pondedArea.ToString();
-                        TokensTable[token_dnodes][snodes, 9] = storeX.fEvap.ToString();
+                        TokensTable[token_dnodes][snodes, 6] = nodeX.SSType.Equals("FUNCTIONAL") ? storeX.aExpon.ToString(CultureInfo.InvariantCulture) : ""; // exponent
+                        TokensTable[token_dnodes][snodes, 7] = nodeX.SSType.Equals("FUNCTIONAL") ? storeX.aConst.ToString(CultureInfo.InvariantCulture) : ""; // constant
+                        TokensTable[token_dnodes][snodes, 8] = nodesPull.pondedArea.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[token_dnodes][snodes, 9] = storeX.fEvap.ToString(CultureInfo.InvariantCulture);
                         TokensTable[token_dnodes][snodes, 10] = ""; // suction head
                         snodes++;
                         break;
@@ -249,25 +249,25 @@ namespace EvnoMex
                                 // divider's parameters go into one padded string in column 4.
                                 nodeX.stageName = Marshal.PtrToStringAnsi(pullCurveID(divideX.flowCurve));
                                 nodeX.DSType = "TABULAR";
-                                divType = nodeX.stageName + "                " + nodesPull.fullDepth.ToString() + "          " + nodesPull.initDepth.ToString() + "          " + nodesPull.surDepth.ToString() + "          " + nodesPull.pondedArea.ToString();
+                                divType = nodeX.stageName + "                " + nodesPull.fullDepth.ToString(CultureInfo.InvariantCulture) + "          " + nodesPull.initDepth.ToString(CultureInfo.InvariantCulture) + "          " + nodesPull.surDepth.ToString(CultureInfo.InvariantCulture) + "          " + nodesPull.pondedArea.ToString(CultureInfo.InvariantCulture);
                                 break;
                             case 1:
                                 nodeX.DSType = "OVERFLOW";
-                                divType = nodesPull.fullDepth.ToString() + "         " + nodesPull.initDepth.ToString() + "         " + nodesPull.surDepth.ToString() + "         " + nodesPull.pondedArea.ToString();
+                                divType = nodesPull.fullDepth.ToString(CultureInfo.InvariantCulture) + "         " + nodesPull.initDepth.ToString(CultureInfo.InvariantCulture) + "         " + nodesPull.surDepth.ToString(CultureInfo.InvariantCulture) + "         " + nodesPull.pondedArea.ToString(CultureInfo.InvariantCulture);
                                 break;
                             case 2:
                                 nodeX.DSType = "CUTOFF";
-                                divType = divideX.qMin.ToString() + "          " + nodesPull.fullDepth.ToString() + "          " + nodesPull.initDepth.ToString() + "          " + nodesPull.surDepth.ToString() + "          " + nodesPull.pondedArea.ToString();
+                                divType = divideX.qMin.ToString(CultureInfo.InvariantCulture) + "          " + nodesPull.fullDepth.ToString(CultureInfo.InvariantCulture) + "          " + nodesPull.initDepth.ToString(CultureInfo.InvariantCulture) + "          " + nodesPull.surDepth.ToString(CultureInfo.InvariantCulture) + "          " + nodesPull.pondedArea.ToString(CultureInfo.InvariantCulture);
                                 break;
                             case 3:
                                 nodeX.DSType = "WEIR";
-                                divType = divideX.qMin.ToString() + "          " + divideX.dhMax.ToString() + "          " + divideX.cWeir.ToString() + "          " + nodesPull.fullDepth.ToString() + "          " + nodesPull.initDepth.ToString() + "          " + nodesPull.surDepth.ToString() + "          " + nodesPull.pondedArea.ToString();
+                                divType = divideX.qMin.ToString(CultureInfo.InvariantCulture) + "          " + divideX.dhMax.ToString(CultureInfo.InvariantCulture) + "          " + divideX.cWeir.ToString(CultureInfo.InvariantCulture) + "          " + nodesPull.fullDepth.ToString(CultureInfo.InvariantCulture) + "          " + nodesPull.initDepth.ToString(CultureInfo.InvariantCulture) + "          " + nodesPull.surDepth.ToString(CultureInfo.InvariantCulture) + "          " + nodesPull.pondedArea.ToString(CultureInfo.InvariantCulture);
                                 break;
                         }
                         nodeX.linkName = Marshal.PtrToStringAnsi(pullLinkID(divideX.link));
 
                         TokensTable[token_inodes][dnodes, 0] = pullString;
-                        TokensTable[token_inodes][dnodes, 1] = nodesPull.invertElev.ToString();
+                        TokensTable[token_inodes][dnodes, 1] = nodesPull.invertElev.ToString(CultureInfo.InvariantCulture);
                         TokensTable[token_inodes][dnodes, 2] = nodeX.linkName;
                         TokensTable[token_inodes][dnodes, 3] = nodeX.DSType;
                         TokensTable[token_inodes][dnodes, 4] = divType;
@@ -277,8 +277,8 @@ namespace EvnoMex
                 }
                 // store node coordinate data
                 TokensTable[token_coords][i, 0] = pullString;
-                TokensTable[token_coords][i, 1] = nodeX.x.ToString();
-                TokensTable[token_coords][i, 2] = nodeX.y.ToString();
+                TokensTable[token_coords][i, 1] = nodeX.x.ToString(CultureInfo.InvariantCulture);
+                TokensTable[token_coords][i, 2] = nodeX.y.ToString(CultureInfo.InvariantCulture);
 
 
                 // create a dynamic table for inflows
@@ -303,13 +303,13 @@ namespace EvnoMex
                             inflowData[3] = "MASS";
                             break;
                     }
-                    inflowData[4] = nodesPull.FlowFactorC.ToString();
-                    inflowData[5] = nodesPull.FlowFactorS.ToString();
+                    inflowData[4] = nodesPull.FlowFactorC.ToString(CultureInfo.InvariantCulture);
+                    inflowData[5] = nodesPull.FlowFactorS.ToString(CultureInfo.InvariantCulture);
                     // The baseline is written only when findInflowBaseline, given the number of
                     // inflows collected so far, returns 1. Otherwise the column is left empty.
                     int check_1 = findInflowBaseline(IDs.Count);
                     if (check_1 == 1)
-                        inflowData[6] = nodesPull.baseline.ToString();
+                        inflowData[6] = nodesPull.baseline.ToString(CultureInfo.InvariantCulture);
                     else
                         inflowData[6] = "";
                     if (nodesPull.basepat != -1)
@@ -325,7 +325,7 @@ namespace EvnoMex
                     string[] rdiiInfo = new string[3];
                     rdiiInfo[0] = pullString;
                     rdiiInfo[1] = Marshal.PtrToStringAnsi(pullUnitHydID(nodesPull.UnitHydIndex));
-                    rdiiInfo[2] = nodesPull.sewerA.ToString();
+                    rdiiInfo[2] = nodesPull.sewerA.ToString(CultureInfo.InvariantCulture);
                     rdiiIDs.Add(rdiiInfo);
                 }
 
@@ -382,8 +382,8 @@ namespace EvnoMex
             for (int i = 0; i < numVertices; i++)
             {
                 TokensTable[token_vertices][i, 0] = Marshal.PtrToStringAnsi(IDVertNode(i));
-                TokensTable[token_vertices][i, 1] = xVertNode(i).ToString();
-                TokensTable[token_vertices][i, 2] = yVertNode(i).ToString();
+                TokensTable[token_vertices][i, 1] = xVertNode(i).ToString(CultureInfo.InvariantCulture);
+                TokensTable[token_vertices][i, 2] = yVertNode(i).ToString(CultureInfo.InvariantCulture);
             }
         }
 
@@ -539,7 +539,7 @@ namespace EvnoMex
                         TokensTable[token_clinks][clinks, 0] = pullString;
                         TokensTable[token_clinks][clinks, 3] = conduit.length.ToString("F2", CultureInfo.InvariantCulture);
                         TokensTable[token_clinks][clinks, 4] = conduit.roughness.ToString("F5", CultureInfo.InvariantCulture);
-                        TokensTable[token_clinks][clinks, 8] = linkPull.qLimit.ToString();
+                        TokensTable[token_clinks][clinks, 8] = linkPull.qLimit.ToString(CultureInfo.InvariantCulture);
                         // When node1 does not match n1check, the link is written reversed. From
                         // node and to node swap, the offsets swap, and the initial flow changes
                         // sign, so a q0 of 2.5 is written as -2.5.
@@ -547,7 +547,7 @@ namespace EvnoMex
                         {
                             TokensTable[token_clinks][clinks, 1] = Marshal.PtrToStringAnsi(pullNodeID(linkPull.node1));
                             TokensTable[token_clinks][clinks, 2] = Marshal.PtrToStringAnsi(pullNodeID(linkPull.node2));
-                            TokensTable[token_clinks][clinks, 7] = linkPull.q0.ToString();
+                            TokensTable[token_clinks][clinks, 7] = linkPull.q0.ToString(CultureInfo.InvariantCulture);
                             // Under the ELEVATION offset option a zero offset is written as "*".
                             // This relies on row 3, column 1 of the options table holding that
                             // option, so the options table must be filled before this method runs.
@@ -564,7 +564,7 @@ namespace EvnoMex
                         {
                             TokensTable[token_clinks][clinks, 1] = Marshal.PtrToStringAnsi(pullNodeID(linkPull.node2));
                             TokensTable[token_clinks][clinks, 2] = Marshal.PtrToStringAnsi(pullNodeID(linkPull.node1));
-                            TokensTable[token_clinks][clinks, 7] = (-1 * linkPull.q0).ToString();
+                            TokensTable[token_clinks][clinks, 7] = (-1 * linkPull.q0).ToString(CultureInfo.InvariantCulture);
                             if (TokensTable[token_options][3, 1].Equals("ELEVATION") && linkPull.offset2 == 0)
                                 TokensTable[token_clinks][clinks, 5] = "*";
                             else
@@ -596,8 +596,8 @@ namespace EvnoMex
                             TokensTable[token_plinks][plinks, 4] = "OFF";
                         else
                             TokensTable[token_plinks][plinks, 4] = "ON";
-                        TokensTable[token_plinks][plinks, 5] = pump.yOn.ToString();
-                        TokensTable[token_plinks][plinks, 6] = pump.yOff.ToString();
+                        TokensTable[token_plinks][plinks, 5] = pump.yOn.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[token_plinks][plinks, 6] = pump.yOff.ToString(CultureInfo.InvariantCulture);
                         plinks++;
 
                         break;
@@ -616,13 +616,13 @@ namespace EvnoMex
                         TokensTable[token_orlinks][orlinks, 1] = Marshal.PtrToStringAnsi(pullNodeID(linkPull.node1));
                         TokensTable[token_orlinks][orlinks, 2] = Marshal.PtrToStringAnsi(pullNodeID(linkPull.node2));
                         TokensTable[token_orlinks][orlinks, 3] = linkX.Ortype;
-                        TokensTable[token_orlinks][orlinks, 4] = linkPull.offset1.ToString();
-                        TokensTable[token_orlinks][orlinks, 5] = orifice.cDisch.ToString();
+                        TokensTable[token_orlinks][orlinks, 4] = linkPull.offset1.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[token_orlinks][orlinks, 5] = orifice.cDisch.ToString(CultureInfo.InvariantCulture);
                         if (linkPull.hasFlapGate == 0)
                             TokensTable[token_orlinks][orlinks, 6] = "NO";
                         else
                             TokensTable[token_orlinks][orlinks, 6] = "YES";
-                        TokensTable[token_orlinks][orlinks, 7] = orifice.orate.ToString();
+                        TokensTable[token_orlinks][orlinks, 7] = orifice.orate.ToString(CultureInfo.InvariantCulture);
                         orlinks++;
 
                         // get cross-section info too
@@ -665,13 +665,13 @@ namespace EvnoMex
                             TokensTable[token_wlinks][wlinks, 6] = "NO";
                         else
                             TokensTable[token_wlinks][wlinks, 6] = "YES";
-                        TokensTable[token_wlinks][wlinks, 7] = weir.endCon.ToString();
-                        TokensTable[token_wlinks][wlinks, 8] = weir.cDisch2.ToString();
+                        TokensTable[token_wlinks][wlinks, 7] = weir.endCon.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[token_wlinks][wlinks, 8] = weir.cDisch2.ToString(CultureInfo.InvariantCulture);
                         if (weir.canSurcharge == 0)
                             TokensTable[token_wlinks][wlinks, 9] = "NO";
                         else
                             TokensTable[token_wlinks][wlinks, 9] = "YES";
-                        TokensTable[token_wlinks][wlinks, 10] = weir.roadWidth.ToString();
+                        TokensTable[token_wlinks][wlinks, 10] = weir.roadWidth.ToString(CultureInfo.InvariantCulture);
                         if (weir.roadSurface == 1)
                             TokensTable[token_wlinks][wlinks, 11] = "PAVED";
                         else
@@ -725,7 +725,7 @@ namespace EvnoMex
                         TokensTable[token_olinks][olinks, 0] = pullString;
                         TokensTable[token_olinks][olinks, 1] = Marshal.PtrToStringAnsi(pullNodeID(linkPull.node1));
                         TokensTable[token_olinks][olinks, 2] = Marshal.PtrToStringAnsi(pullNodeID(linkPull.node2));
-                        TokensTable[token_olinks][olinks, 3] = linkPull.offset1.ToString();
+                        TokensTable[token_olinks][olinks, 3] = linkPull.offset1.ToString(CultureInfo.InvariantCulture);
                         TokensTable[token_olinks][olinks, 4] = linkX.Otype;
                         // A TABULAR outlet (qCurve not -1) writes its curve name; a FUNCTIONAL one
                         // writes qCoeff and qExpon.
@@ -736,8 +736,8 @@ namespace EvnoMex
                         }
                         else
                         {
-                            TokensTable[token_olinks][olinks, 5] = outlet.qCoeff.ToString();
-                            TokensTable[token_olinks][olinks, 6] = outlet.qExpon.ToString();
+                            TokensTable[token_olinks][olinks, 5] = outlet.qCoeff.ToString(CultureInfo.InvariantCulture);
+                            TokensTable[token_olinks][olinks, 6] = outlet.qExpon.ToString(CultureInfo.InvariantCulture);
                         }
                         if (linkPull.hasFlapGate == 0)
                             TokensTable[token_olinks][olinks, 7] = "NO";
@@ -838,32 +838,32 @@ namespace EvnoMex
                     else if (xSection.type == 0)                                            // DUMMY
                         TokensTable[token_xsection][xslinks, 2] = "0";
                     else
-                        TokensTable[token_xsection][xslinks, 2] = xSection.yFull.ToString("F3");
+                        TokensTable[token_xsection][xslinks, 2] = xSection.yFull.ToString("F3", CultureInfo.InvariantCulture);
 
                     if (xSection.type == 1)                                                 // CIRCULAR
-                        TokensTable[token_xsection][xslinks, 3] = xSection.yFull.ToString("F3");
+                        TokensTable[token_xsection][xslinks, 3] = xSection.yFull.ToString("F3", CultureInfo.InvariantCulture);
                     else if (xSection.type == 0 || xSection.type == 22 || (xSection.type >= 15 && xSection.type <= 21))
                         // DUMMY or IRREGULAR or FROM EGG-TYPE to SEMICIRCULAR
                         TokensTable[token_xsection][xslinks, 3] = "0";
                     else if (xSection.type == 23)                                           // CUSTOM
                         TokensTable[token_xsection][xslinks, 3] = Marshal.PtrToStringAnsi(pullCurveID(xSection.transect));
                     else if (xSection.type == 24)                                           // FORCE_MAIN
-                        TokensTable[token_xsection][xslinks, 3] = xSection.rBot.ToString();
+                        TokensTable[token_xsection][xslinks, 3] = xSection.rBot.ToString(CultureInfo.InvariantCulture);
                     else if (xSection.type == 2 || xSection.type == 5)                      // FILLED-CIRCULAR or TRAPEZOIDAL
-                        TokensTable[token_xsection][xslinks, 3] = xSection.yBot.ToString();
+                        TokensTable[token_xsection][xslinks, 3] = xSection.yBot.ToString(CultureInfo.InvariantCulture);
                     else
-                        TokensTable[token_xsection][xslinks, 3] = xSection.wMax.ToString();
+                        TokensTable[token_xsection][xslinks, 3] = xSection.wMax.ToString(CultureInfo.InvariantCulture);
 
                     // The POWER shape writes the reciprocal of sBot, so an sBot of 0.5 becomes 2.
                     // An sBot of zero gives Infinity.
                     if (xSection.type == 8)                                                 // POWER
-                        TokensTable[token_xsection][xslinks, 4] = (1.0 / xSection.sBot).ToString();
+                        TokensTable[token_xsection][xslinks, 4] = (1.0 / xSection.sBot).ToString(CultureInfo.InvariantCulture);
                     else if (xSection.type == 10 || xSection.type == 11)                    // RECT_ROUND OR MODBASKETHANDLE
-                        TokensTable[token_xsection][xslinks, 4] = xSection.rBot.ToString();
+                        TokensTable[token_xsection][xslinks, 4] = xSection.rBot.ToString(CultureInfo.InvariantCulture);
                     else if (xSection.type == 9)                                            // RECT_TRIANGULAR
-                        TokensTable[token_xsection][xslinks, 4] = xSection.yBot.ToString();
+                        TokensTable[token_xsection][xslinks, 4] = xSection.yBot.ToString(CultureInfo.InvariantCulture);
                     else if (linkPull.type == 4)                                            // OUTLET
-                        TokensTable[token_xsection][xslinks, 4] = xSection.sBot.ToString();
+                        TokensTable[token_xsection][xslinks, 4] = xSection.sBot.ToString(CultureInfo.InvariantCulture);
                     else if (xSection.type == 12)                                           // HORIZ ELLIPSE
                         TokensTable[token_xsection][xslinks, 4] = findIndex(i, 0).ToString();
                     else if (xSection.type == 13)                                           // VERT ELLIPSE
@@ -871,14 +871,14 @@ namespace EvnoMex
                     else if (xSection.type == 14)                                           // ARCH
                         TokensTable[token_xsection][xslinks, 4] = findIndex(i, 2).ToString();
                     else if (xSection.type == 5)                                            // TRAPEZOIDAL
-                        TokensTable[token_xsection][xslinks, 4] = xSection.aBot.ToString();
+                        TokensTable[token_xsection][xslinks, 4] = xSection.aBot.ToString(CultureInfo.InvariantCulture);
                     else
                         TokensTable[token_xsection][xslinks, 4] = "0";
 
                     // For TRAPEZOIDAL, the second side slope comes from sBot and aBot. For
                     // example, with sBot 1.5 and aBot 1, the value written is 2.
                     if (xSection.type == 5)                                                 // TRAPEZOIDAL
-                        TokensTable[token_xsection][xslinks, 5] = ((xSection.sBot * 2) - xSection.aBot).ToString();
+                        TokensTable[token_xsection][xslinks, 5] = ((xSection.sBot * 2) - xSection.aBot).ToString(CultureInfo.InvariantCulture);
                     else
                         TokensTable[token_xsection][xslinks, 5] = "0";
 
@@ -902,8 +902,8 @@ namespace EvnoMex
                     losses[0] = pullString;
                     // Loss coefficients strictly between 0 and 1 drop their leading zero before
                     // being written, so 0.5 becomes ".5".
-                    string cPLossIn = (linkPull.cLossInlet > 0 && linkPull.cLossInlet < 1) ? linkPull.cLossInlet.ToString().Substring(1) : linkPull.cLossInlet.ToString();
-                    string cPLossOut = (linkPull.cLossOutlet > 0 && linkPull.cLossOutlet < 1) ? linkPull.cLossOutlet.ToString().Substring(1) : linkPull.cLossOutlet.ToString();
+                    string cPLossIn = (linkPull.cLossInlet > 0 && linkPull.cLossInlet < 1) ? linkPull.cLossInlet.ToString(CultureInfo.InvariantCulture).Substring(1) : linkPull.cLossInlet.ToString(CultureInfo.InvariantCulture);
+                    string cPLossOut = (linkPull.cLossOutlet > 0 && linkPull.cLossOutlet < 1) ? linkPull.cLossOutlet.ToString(CultureInfo.InvariantCulture).Substring(1) : linkPull.cLossOutlet.ToString(CultureInfo.InvariantCulture);
                     // The entry and exit losses swap when the link's first node is not
                     // conduit.n1check, which keeps them matched to the reversed node order written
                     // in the conduit table. The conduit value comes from the last conduit pulled,
@@ -918,12 +918,12 @@ namespace EvnoMex
                         losses[1] = cPLossOut;
                         losses[2] = cPLossIn;
                     }
-                    losses[3] = linkPull.cLossAvg.ToString();
+                    losses[3] = linkPull.cLossAvg.ToString(CultureInfo.InvariantCulture);
                     if (linkPull.hasFlapGate == 1)
                         losses[4] = "YES";
                     else
                         losses[4] = "NO";
-                    losses[5] = linkPull.seepRate.ToString();
+                    losses[5] = linkPull.seepRate.ToString(CultureInfo.InvariantCulture);
                     IDs.Add(losses);
                 }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Text;
 
@@ -27,7 +28,7 @@ namespace EvnoMex
                 string pats = "";
                 TokensTable[t][i, 0] = Marshal.PtrToStringAnsi(pullNodeID(dwf.node));
                 TokensTable[t][i, 1] = Marshal.PtrToStringAnsi(pullPolluteID(dwf.pollut));
-                TokensTable[t][i, 2] = dwf.avg.ToString();
+                TokensTable[t][i, 2] = dwf.avg.ToString(CultureInfo.InvariantCulture);
                 string pat1 = dwf.pat1 >= 0 ? Marshal.PtrToStringAnsi(pullPatternID(dwf.pat1)) : "";
                 string pat2 = dwf.pat2 >= 0 ? Marshal.PtrToStringAnsi(pullPatternID(dwf.pat2)) : "";
                 string pat3 = dwf.pat3 >= 0 ? Marshal.PtrToStringAnsi(pullPatternID(dwf.pat3)) : "";
@@ -81,12 +82,12 @@ namespace EvnoMex
                         if (rg11 >= 0)
                         {
                             sd6 = pullUnitHydroValues(i, j, k, 3); ra7 = pullUnitHydroValues(i, j, k, 4); rr8 = pullUnitHydroValues(i, j, k, 5);
-                            TokensTable[t][count, 0] = uID; TokensTable[t][count, 1] = moMoO[j]; TokensTable[t][count, 2] = qtStr[k]; TokensTable[t][count, 3] = rg11.ToString();
-                            TokensTable[t][count, 4] = pullUnitHydroValues(i, j, k, 1).ToString(); TokensTable[t][count, 5] = pullUnitHydroValues(i, j, k, 2).ToString();
+                            TokensTable[t][count, 0] = uID; TokensTable[t][count, 1] = moMoO[j]; TokensTable[t][count, 2] = qtStr[k]; TokensTable[t][count, 3] = rg11.ToString(CultureInfo.InvariantCulture);
+                            TokensTable[t][count, 4] = pullUnitHydroValues(i, j, k, 1).ToString(CultureInfo.InvariantCulture); TokensTable[t][count, 5] = pullUnitHydroValues(i, j, k, 2).ToString(CultureInfo.InvariantCulture);
                             // The engine reports -1 for an unset storage parameter; it is written
                             // as "0".
-                            TokensTable[t][count, 6] = sd6 == -1 ? "0" : sd6.ToString();
-                            TokensTable[t][count, 7] = ra7 == -1 ? "0" : ra7.ToString(); TokensTable[t][count, 8] = rr8 == -1 ? "0" : rr8.ToString();
+                            TokensTable[t][count, 6] = sd6 == -1 ? "0" : sd6.ToString(CultureInfo.InvariantCulture);
+                            TokensTable[t][count, 7] = ra7 == -1 ? "0" : ra7.ToString(CultureInfo.InvariantCulture); TokensTable[t][count, 8] = rr8 == -1 ? "0" : rr8.ToString(CultureInfo.InvariantCulture);
                             count++;
                         }
                     }
@@ -143,10 +144,10 @@ namespace EvnoMex
                 // pTypes is indexed by the type value, so its order must match patternTypes.
                 TokensTable[t][j1, 1] = pTypes[pat.type];
                 // The first row carries the name, type keyword and the first six values.
-                for (int j2 = 0; j2 < 6; j2++) { pTable += "   " + pValues[j][j2].ToString(); }
+                for (int j2 = 0; j2 < 6; j2++) { pTable += "   " + pValues[j][j2].ToString(CultureInfo.InvariantCulture); }
                 // A daily pattern has seven values and puts all of them on its single row, so the
                 // seventh is added here.
-                if (pat.type == (int)patternTypes.DAILY) pTable += "   " + pValues[j][6].ToString(); //seventh value for the daily pattern!
+                if (pat.type == (int)patternTypes.DAILY) pTable += "   " + pValues[j][6].ToString(CultureInfo.InvariantCulture); //seventh value for the daily pattern!
                 TokensTable[t][j1, 2] = pTable.Trim(); j1++;
 
                 if (pat.type != (int)patternTypes.DAILY)
@@ -158,7 +159,7 @@ namespace EvnoMex
                     // three more rows.
                     for (int j2 = 6; j2 < pN; j2++)
                     {
-                        pTable += "   " + pValues[j][j2].ToString();
+                        pTable += "   " + pValues[j][j2].ToString(CultureInfo.InvariantCulture);
                         if ((j2 + 1) % 6 == 0)
                         {
                             // Continuation rows repeat the name but leave the type column empty.
@@ -192,17 +193,17 @@ namespace EvnoMex
                 pull_Snowpack(ref sp, l);
                 spName = Marshal.PtrToStringAnsi(pullSnowpackID(l));
                 TokensTable[t][j, 0] = spName; TokensTable[t][j, 1] = "PLOWABLE";
-                TokensTable[t][j, 2] = sp.Plowdhmin + "      " + sp.Plowdhmax + "      " + sp.Plowtbase + "       " +
-                    sp.Plowfwfrac + "       " + sp.Plowwsnow + "       " + sp.Plowfwnow + "       " + sp.snn; ++j;
+                TokensTable[t][j, 2] = sp.Plowdhmin.ToString(CultureInfo.InvariantCulture) + "      " + sp.Plowdhmax.ToString(CultureInfo.InvariantCulture) + "      " + sp.Plowtbase.ToString(CultureInfo.InvariantCulture) + "       " +
+                    sp.Plowfwfrac.ToString(CultureInfo.InvariantCulture) + "       " + sp.Plowwsnow.ToString(CultureInfo.InvariantCulture) + "       " + sp.Plowfwnow.ToString(CultureInfo.InvariantCulture) + "       " + sp.snn.ToString(CultureInfo.InvariantCulture); ++j;
                 TokensTable[t][j, 0] = spName; TokensTable[t][j, 1] = "IMPERVIOUS";
-                TokensTable[t][j, 2] = sp.Impvdhmin + "      " + sp.Impvdhmax + "      " + sp.Impvtbase + "       " +
-                    sp.Impvfwfrac + "       " + sp.Impvwsnow + "       " + sp.Impvfwnow + "       " + sp.Impvsi; ++j;
+                TokensTable[t][j, 2] = sp.Impvdhmin.ToString(CultureInfo.InvariantCulture) + "      " + sp.Impvdhmax.ToString(CultureInfo.InvariantCulture) + "      " + sp.Impvtbase.ToString(CultureInfo.InvariantCulture) + "       " +
+                    sp.Impvfwfrac.ToString(CultureInfo.InvariantCulture) + "       " + sp.Impvwsnow.ToString(CultureInfo.InvariantCulture) + "       " + sp.Impvfwnow.ToString(CultureInfo.InvariantCulture) + "       " + sp.Impvsi.ToString(CultureInfo.InvariantCulture); ++j;
                 TokensTable[t][j, 0] = spName; TokensTable[t][j, 1] = "PERVIOUS";
-                TokensTable[t][j, 2] = sp.Pervdhmin + "      " + sp.Pervdhmax + "      " + sp.Pervtbase + "       " +
-                    sp.Pervfwfrac + "       " + sp.Pervwsnow + "       " + sp.Pervfwnow + "       " + sp.Pervsi; ++j;
+                TokensTable[t][j, 2] = sp.Pervdhmin.ToString(CultureInfo.InvariantCulture) + "      " + sp.Pervdhmax.ToString(CultureInfo.InvariantCulture) + "      " + sp.Pervtbase.ToString(CultureInfo.InvariantCulture) + "       " +
+                    sp.Pervfwfrac.ToString(CultureInfo.InvariantCulture) + "       " + sp.Pervwsnow.ToString(CultureInfo.InvariantCulture) + "       " + sp.Pervfwnow.ToString(CultureInfo.InvariantCulture) + "       " + sp.Pervsi.ToString(CultureInfo.InvariantCulture); ++j;
                 TokensTable[t][j, 0] = spName; TokensTable[t][j, 1] = "REMOVAL";
                 // The REMOVAL row ends with the ID of the subcatchment that receives plowed snow.
-                TokensTable[t][j, 2] = sp.weplow + "        " + sp.sfrac0 + "        " + sp.sfrac1 + "        " + sp.sfrac2 + "        " + sp.sfrac3 + "        " + sp.sfrac4 + "        " +
+                TokensTable[t][j, 2] = sp.weplow.ToString(CultureInfo.InvariantCulture) + "        " + sp.sfrac0.ToString(CultureInfo.InvariantCulture) + "        " + sp.sfrac1.ToString(CultureInfo.InvariantCulture) + "        " + sp.sfrac2.ToString(CultureInfo.InvariantCulture) + "        " + sp.sfrac3.ToString(CultureInfo.InvariantCulture) + "        " + sp.sfrac4.ToString(CultureInfo.InvariantCulture) + "        " +
                     Marshal.PtrToStringAnsi(pullSubID(sp.subcatch)); ++j;
             }
         }
@@ -261,34 +262,34 @@ namespace EvnoMex
                 if (con.type != 5)
                 {
                     TokensTable[t][j1, 0] = name; TokensTable[t][j1, 1] = "SURFACE";
-                    TokensTable[t][j1, 2] = con.surfThickness + "        " + con.surfVoidFrac + "        " + con.surfRoughness + "        " + con.surfSurfSlope + "        " + con.surfSideSlope; j1++;
+                    TokensTable[t][j1, 2] = con.surfThickness.ToString(CultureInfo.InvariantCulture) + "        " + con.surfVoidFrac.ToString(CultureInfo.InvariantCulture) + "        " + con.surfRoughness.ToString(CultureInfo.InvariantCulture) + "        " + con.surfSurfSlope.ToString(CultureInfo.InvariantCulture) + "        " + con.surfSideSlope.ToString(CultureInfo.InvariantCulture); j1++;
                 }
                 if ((con.type >= 0 && con.type <= 2) || con.type == 4)
                 {
                     TokensTable[t][j1, 0] = name; TokensTable[t][j1, 1] = "SOIL";
-                    TokensTable[t][j1, 2] = con.soilThickness + "        " + con.soilPorosity + "        " + con.soilFieldCap + "        " + con.soilWiltPoint + "        " +
-                        con.soilKSat + "        " + con.soilKSlope + "        " + con.soilSuction; j1++;
+                    TokensTable[t][j1, 2] = con.soilThickness.ToString(CultureInfo.InvariantCulture) + "        " + con.soilPorosity.ToString(CultureInfo.InvariantCulture) + "        " + con.soilFieldCap.ToString(CultureInfo.InvariantCulture) + "        " + con.soilWiltPoint.ToString(CultureInfo.InvariantCulture) + "        " +
+                        con.soilKSat.ToString(CultureInfo.InvariantCulture) + "        " + con.soilKSlope.ToString(CultureInfo.InvariantCulture) + "        " + con.soilSuction.ToString(CultureInfo.InvariantCulture); j1++;
                 }
                 if (con.type == 0 || con.type == 1 || (con.type >= 3 && con.type <= 5))
                 {
                     TokensTable[t][j1, 0] = name; TokensTable[t][j1, 1] = "STORAGE";
-                    TokensTable[t][j1, 2] = con.storageThickness + "        " + con.storageVoidFrac + "        " + con.storageKSat + "        " + con.storageClogFactor; j1++;
+                    TokensTable[t][j1, 2] = con.storageThickness.ToString(CultureInfo.InvariantCulture) + "        " + con.storageVoidFrac.ToString(CultureInfo.InvariantCulture) + "        " + con.storageKSat.ToString(CultureInfo.InvariantCulture) + "        " + con.storageClogFactor.ToString(CultureInfo.InvariantCulture); j1++;
                 }
                 if (con.type == 4)
                 {
                     TokensTable[t][j1, 0] = name; TokensTable[t][j1, 1] = "PAVEMENT";
-                    TokensTable[t][j1, 2] = con.pavementThickness + "        " + con.pavementVoidFrac + "        " + con.pavementImpervFrac + "        " +
-                        con.pavementKSat + "        " + con.pavementClogFactor; j1++;
+                    TokensTable[t][j1, 2] = con.pavementThickness.ToString(CultureInfo.InvariantCulture) + "        " + con.pavementVoidFrac.ToString(CultureInfo.InvariantCulture) + "        " + con.pavementImpervFrac.ToString(CultureInfo.InvariantCulture) + "        " +
+                        con.pavementKSat.ToString(CultureInfo.InvariantCulture) + "        " + con.pavementClogFactor.ToString(CultureInfo.InvariantCulture); j1++;
                 }
                 if (con.type == 0 || (con.type >= 3 && con.type <= 5) || con.type == 7)
                 {
                     TokensTable[t][j1, 0] = name; TokensTable[t][j1, 1] = "DRAIN";
-                    TokensTable[t][j1, 2] = con.drainCoeff + "        " + con.drainExpon + "        " + con.drainOffset + "        " + con.drainDelay; j1++;
+                    TokensTable[t][j1, 2] = con.drainCoeff.ToString(CultureInfo.InvariantCulture) + "        " + con.drainExpon.ToString(CultureInfo.InvariantCulture) + "        " + con.drainOffset.ToString(CultureInfo.InvariantCulture) + "        " + con.drainDelay.ToString(CultureInfo.InvariantCulture); j1++;
                 }
                 if (con.type == 2)
                 {
                     TokensTable[t][j1, 0] = name; TokensTable[t][j1, 1] = "DRAINMAT";
-                    TokensTable[t][j1, 2] = con.drainMatThickness + "        " + con.drainMatVoidFrac + "        " + con.drainMatRoughness; j1++;
+                    TokensTable[t][j1, 2] = con.drainMatThickness.ToString(CultureInfo.InvariantCulture) + "        " + con.drainMatVoidFrac.ToString(CultureInfo.InvariantCulture) + "        " + con.drainMatRoughness.ToString(CultureInfo.InvariantCulture); j1++;
                 }
             }
             controls = null;
@@ -308,18 +309,18 @@ namespace EvnoMex
                 TokensTable[t][i, 0] = Marshal.PtrToStringAnsi(pullSubID(lu.subcatch));
                 TokensTable[t][i, 1] = Marshal.PtrToStringAnsi(pullLIDCID(lu.LIDC));
                 TokensTable[t][i, 2] = lu.num.ToString();
-                TokensTable[t][i, 3] = lu.area.ToString();
-                TokensTable[t][i, 4] = lu.width.ToString();
-                TokensTable[t][i, 5] = lu.initSat.ToString();
-                TokensTable[t][i, 6] = lu.fromImp.ToString();
-                TokensTable[t][i, 7] = lu.toPerv.ToString();
+                TokensTable[t][i, 3] = lu.area.ToString(CultureInfo.InvariantCulture);
+                TokensTable[t][i, 4] = lu.width.ToString(CultureInfo.InvariantCulture);
+                TokensTable[t][i, 5] = lu.initSat.ToString(CultureInfo.InvariantCulture);
+                TokensTable[t][i, 6] = lu.fromImp.ToString(CultureInfo.InvariantCulture);
+                TokensTable[t][i, 7] = lu.toPerv.ToString(CultureInfo.InvariantCulture);
                 // Column 8 is read by usage index rather than from the struct.
                 TokensTable[t][i, 8] = Marshal.PtrToStringAnsi(pullLIDUFN(i));
                 // The drain-to target is a subcatchment when one is set, otherwise a node,
                 // otherwise the placeholder *.
                 TokensTable[t][i, 9] = lu.drainToSub >= 0 ? Marshal.PtrToStringAnsi(pullSubID(lu.drainToSub)) :
                     (lu.drainToNode >= 0 ? Marshal.PtrToStringAnsi(pullNodeID(lu.drainToNode)) : "*");
-                TokensTable[t][i, 10] = lu.fromPerv.ToString();
+                TokensTable[t][i, 10] = lu.fromPerv.ToString(CultureInfo.InvariantCulture);
             }
         }
         /// <summary>
@@ -488,7 +489,7 @@ namespace EvnoMex
                 int t = get_ktokens("[BACKDROP]");
                 TokensTable[t] = new string[2, 2]; TokensRow[t] = 2; TokensCol[t] = 2; TokensTableDesc[t] = new string[2][];
                 TokensTable[t][0, 0] = "FILE"; TokensTable[t][0, 1] = "\"" + file + "\"";
-                TokensTable[t][1, 0] = "DIMENSIONS"; TokensTable[t][1, 1] = bdrop.dim1 + " " + bdrop.dim2 + " " + bdrop.dim3 + " " + bdrop.dim4;
+                TokensTable[t][1, 0] = "DIMENSIONS"; TokensTable[t][1, 1] = bdrop.dim1.ToString(CultureInfo.InvariantCulture) + " " + bdrop.dim2.ToString(CultureInfo.InvariantCulture) + " " + bdrop.dim3.ToString(CultureInfo.InvariantCulture) + " " + bdrop.dim4.ToString(CultureInfo.InvariantCulture);
             }
         }
         /// <summary>
@@ -510,11 +511,11 @@ namespace EvnoMex
                 label = Marshal.PtrToStringAnsi(pullLabelVals(i, 0));
                 label2 = Marshal.PtrToStringAnsi(pullLabelVals(i, 1));
                 pull_Label(ref lab, i);
-                TokensTable[t][i, 0] = lab.x.ToString();
-                TokensTable[t][i, 1] = lab.y.ToString();
+                TokensTable[t][i, 0] = lab.x.ToString(CultureInfo.InvariantCulture);
+                TokensTable[t][i, 1] = lab.y.ToString(CultureInfo.InvariantCulture);
                 TokensTable[t][i, 2] = "\"" + label + "\" " + Marshal.PtrToStringAnsi(pullNodeID(lab.AnchorNode)) + " \"" +
-                    label2 + "\" " + lab.FontVal1.ToString() + " " + lab.FontVal2.ToString() + " " +
-                    lab.FontVal3.ToString();
+                    label2 + "\" " + lab.FontVal1.ToString(CultureInfo.InvariantCulture) + " " + lab.FontVal2.ToString(CultureInfo.InvariantCulture) + " " +
+                    lab.FontVal3.ToString(CultureInfo.InvariantCulture);
             }
         }
         void pullSymbols()
@@ -529,8 +530,8 @@ namespace EvnoMex
                 sym.Raingage = -1; sym.x = 0.0; sym.y = 0.0;
                 pull_Symbol(ref sym, i);
                 TokensTable[t][i, 0] = Marshal.PtrToStringAnsi(pullGageStr(sym.Raingage, 0));
-                TokensTable[t][i, 1] = sym.x.ToString();
-                TokensTable[t][i, 2] = sym.y.ToString();
+                TokensTable[t][i, 1] = sym.x.ToString(CultureInfo.InvariantCulture);
+                TokensTable[t][i, 2] = sym.y.ToString(CultureInfo.InvariantCulture);
             }
         }
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.IO;
 using GalreBex;
@@ -716,28 +717,28 @@ namespace EvnoMex
                         // incremented. The order is corner (+,+), (+,-), (-,-), (-,+), then back
                         // to (+,+).
                         TokensTable[kp][kprow, 0] = lsc[i];
-                        TokensTable[kp][kprow, 1] = (node_X + hside).ToString("0.000");
-                        TokensTable[kp][kprow, 2] = (node_Y + hside).ToString("0.000");
+                        TokensTable[kp][kprow, 1] = (node_X + hside).ToString("0.000", CultureInfo.InvariantCulture);
+                        TokensTable[kp][kprow, 2] = (node_Y + hside).ToString("0.000", CultureInfo.InvariantCulture);
                         TokensRow[kp]++;
                         kprow = TokensRow[kp];
                         TokensTable[kp][kprow, 0] = lsc[i];
-                        TokensTable[kp][kprow, 1] = (node_X + hside).ToString("0.000");
-                        TokensTable[kp][kprow, 2] = (node_Y - hside).ToString("0.000");
+                        TokensTable[kp][kprow, 1] = (node_X + hside).ToString("0.000", CultureInfo.InvariantCulture);
+                        TokensTable[kp][kprow, 2] = (node_Y - hside).ToString("0.000", CultureInfo.InvariantCulture);
                         TokensRow[kp]++;
                         kprow = TokensRow[kp];
                         TokensTable[kp][kprow, 0] = lsc[i];
-                        TokensTable[kp][kprow, 1] = (node_X - hside).ToString("0.000");
-                        TokensTable[kp][kprow, 2] = (node_Y - hside).ToString("0.000");
+                        TokensTable[kp][kprow, 1] = (node_X - hside).ToString("0.000", CultureInfo.InvariantCulture);
+                        TokensTable[kp][kprow, 2] = (node_Y - hside).ToString("0.000", CultureInfo.InvariantCulture);
                         TokensRow[kp]++;
                         kprow = TokensRow[kp];
                         TokensTable[kp][kprow, 0] = lsc[i];
-                        TokensTable[kp][kprow, 1] = (node_X - hside).ToString("0.000");
-                        TokensTable[kp][kprow, 2] = (node_Y + hside).ToString("0.000");
+                        TokensTable[kp][kprow, 1] = (node_X - hside).ToString("0.000", CultureInfo.InvariantCulture);
+                        TokensTable[kp][kprow, 2] = (node_Y + hside).ToString("0.000", CultureInfo.InvariantCulture);
                         TokensRow[kp]++;
                         kprow = TokensRow[kp];
                         TokensTable[kp][kprow, 0] = lsc[i];
-                        TokensTable[kp][kprow, 1] = (node_X + hside).ToString("0.000");
-                        TokensTable[kp][kprow, 2] = (node_Y + hside).ToString("0.000");
+                        TokensTable[kp][kprow, 1] = (node_X + hside).ToString("0.000", CultureInfo.InvariantCulture);
+                        TokensTable[kp][kprow, 2] = (node_Y + hside).ToString("0.000", CultureInfo.InvariantCulture);
                         TokensRow[kp]++;
 
                         // The message says "acres" whatever the flow units are.
@@ -1011,10 +1012,10 @@ namespace EvnoMex
                             {
                                 // The pairs are ordered elevation first, then station. A parse
                                 // failure leaves 0 and is logged.
-                                if (!float.TryParse(ss[k], out profilePointsElev[section][j]))
+                                if (!float.TryParse(ss[k], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out profilePointsElev[section][j]))
                                     profileErrorMessage += "Error while parsing Elevation: " + ss[k] + " in " + gr + Environment.NewLine;
                                 k++;
-                                if (!float.TryParse(ss[k], out profilePointsSta[section][j]))
+                                if (!float.TryParse(ss[k], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out profilePointsSta[section][j]))
                                     profileErrorMessage += "Error while parsing Station: " + ss[k] + " in " + gr + Environment.NewLine;
                                 j++;
                             }
@@ -1035,7 +1036,7 @@ namespace EvnoMex
                     if (ss.Length == 3)
                     {
                         for (int j = 0; j < 3; j++)
-                            if (!float.TryParse(ss[j], out profileRoughness[section, j]))
+                            if (!float.TryParse(ss[j], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out profileRoughness[section, j]))
                                 profileErrorMessage += "Error while parsing Roughness: " + ss[j] + " in " + TokensTable[ktr][i, 0] + Environment.NewLine;
                     }
                     else
@@ -1063,10 +1064,10 @@ namespace EvnoMex
                         if (!int.TryParse(ss[pos], out profilePointsN[section]))
                             profileErrorMessage += "Error while parsing number of points: " + ss[pos] + " in " + TokensTable[ktr][i, 0] + Environment.NewLine;
                         pos++;
-                        if (!float.TryParse(ss[pos], out profileBankSta[section, 0]))
+                        if (!float.TryParse(ss[pos], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out profileBankSta[section, 0]))
                             profileErrorMessage += "Error while parsing station left: " + ss[pos] + " in " + TokensTable[ktr][i, 0] + Environment.NewLine;
                         pos++;
-                        if (!float.TryParse(ss[pos], out profileBankSta[section, 1]))
+                        if (!float.TryParse(ss[pos], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out profileBankSta[section, 1]))
                             profileErrorMessage += "Error while parsing station right: " + ss[pos] + " in " + TokensTable[ktr][i, 0] + Environment.NewLine;
                         pos++;
                     }
@@ -1098,10 +1099,10 @@ namespace EvnoMex
                     int j = 0;
                     for (int k = 0; k < ss.Length; k++)
                     {
-                        if (!float.TryParse(ss[k], out profilePointsElev[section][j]))
+                        if (!float.TryParse(ss[k], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out profilePointsElev[section][j]))
                             profileErrorMessage += "Error while parsing Elevation: " + ss[k] + " in " + gr + Environment.NewLine;
                         k++;
-                        if (!float.TryParse(ss[k], out profilePointsSta[section][j]))
+                        if (!float.TryParse(ss[k], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out profilePointsSta[section][j]))
                             profileErrorMessage += "Error while parsing Station: " + ss[k] + " in " + gr + Environment.NewLine;
                         j++;
                     }
@@ -1162,8 +1163,8 @@ namespace EvnoMex
             string map = TokensTable[km][0, 1];
             string[] ss=map.Split(new char[]{' '},StringSplitOptions.RemoveEmptyEntries);
 
-            double dX=(Convert.ToDouble(ss[0])+Convert.ToDouble(ss[2]))/2;
-            double dY=(Convert.ToDouble(ss[1])+Convert.ToDouble(ss[3]))/2;
+            double dX=(Convert.ToDouble(ss[0], CultureInfo.InvariantCulture)+Convert.ToDouble(ss[2], CultureInfo.InvariantCulture))/2;
+            double dY=(Convert.ToDouble(ss[1], CultureInfo.InvariantCulture)+Convert.ToDouble(ss[3], CultureInfo.InvariantCulture))/2;
 
             //enter coordinate for the default outlet
             int kc = get_ktokens("[COORDINATES]");
@@ -1200,8 +1201,8 @@ namespace EvnoMex
                     else if (i == TokensRow[kj] - 1)
                     {
                         TokensTable[kc][i, 0] = "DefOut";
-                        TokensTable[kc][i, 1] = dX.ToString();
-                        TokensTable[kc][i, 2] = dY.ToString();
+                        TokensTable[kc][i, 1] = dX.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[kc][i, 2] = dY.ToString(CultureInfo.InvariantCulture);
                     }
                     else
                     {
@@ -1222,8 +1223,8 @@ namespace EvnoMex
             {
                 // With no existing coordinates, the new one is simply the only row.
                 TokensTable[kc][0, 0] = "DefOut";
-                TokensTable[kc][0, 1] = dX.ToString();
-                TokensTable[kc][0, 2] = dY.ToString();
+                TokensTable[kc][0, 1] = dX.ToString(CultureInfo.InvariantCulture);
+                TokensTable[kc][0, 2] = dY.ToString(CultureInfo.InvariantCulture);
             }
             TokensRow[kc]++;
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Runtime.InteropServices;
 
 namespace EvnoMex
@@ -33,9 +34,9 @@ namespace EvnoMex
                 TokensTable[buildG][i, 0] = Marshal.PtrToStringAnsi(pullLandUseID(setting.LandUseIndex));
                 TokensTable[buildG][i, 1] = Marshal.PtrToStringAnsi(pullPolluteID(setting.Poll));
                 TokensTable[buildG][i, 2] = buFu[setting.func];
-                TokensTable[buildG][i, 3] = setting.Coeff1.ToString();
-                TokensTable[buildG][i, 4] = setting.Coeff2.ToString();
-                TokensTable[buildG][i, 5] = setting.Coeff3.ToString();
+                TokensTable[buildG][i, 3] = setting.Coeff1.ToString(CultureInfo.InvariantCulture);
+                TokensTable[buildG][i, 4] = setting.Coeff2.ToString(CultureInfo.InvariantCulture);
+                TokensTable[buildG][i, 5] = setting.Coeff3.ToString(CultureInfo.InvariantCulture);
                 TokensTable[buildG][i, 6] = perun[setting.PerUnit];
             }
         }

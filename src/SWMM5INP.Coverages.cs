@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Runtime.InteropServices;
 
 namespace EvnoMex
@@ -27,7 +28,7 @@ namespace EvnoMex
                 pull_Coverage(ref setting, i);
                 TokensTable[covG][i, 0] = Marshal.PtrToStringAnsi(pullSubID(setting.Subcatch));
                 TokensTable[covG][i, 1] = Marshal.PtrToStringAnsi(pullLandUseID(setting.LandUse));
-                TokensTable[covG][i, 2] = setting.pct.ToString();
+                TokensTable[covG][i, 2] = setting.pct.ToString(CultureInfo.InvariantCulture);
             }
         }
     }

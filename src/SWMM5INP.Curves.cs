@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Runtime.InteropServices;
 namespace EvnoMex
 {
@@ -45,8 +46,8 @@ namespace EvnoMex
                     TokensTable[curveG][currentRow, 1] = k == 0 ? curveT[curveList[j].type] : "";
                     // An X value strictly between 0 and 1 loses its first character, so 0.5 is
                     // written as ".5".
-                    TokensTable[curveG][currentRow, 2] = (points.X > 0.0 && points.X < 1.0) ? points.X.ToString().Substring(1): points.X.ToString();
-                    TokensTable[curveG][currentRow, 3] = points.Y.ToString();
+                    TokensTable[curveG][currentRow, 2] = (points.X > 0.0 && points.X < 1.0) ? points.X.ToString(CultureInfo.InvariantCulture).Substring(1): points.X.ToString(CultureInfo.InvariantCulture);
+                    TokensTable[curveG][currentRow, 3] = points.Y.ToString(CultureInfo.InvariantCulture);
                     currentRow += 1;
                 }
             }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Runtime.InteropServices;
 
 namespace EvnoMex
@@ -21,9 +22,9 @@ namespace EvnoMex
             {
                 pull_LandUse(ref setting, i);
                 TokensTable[landG][i, 0] = Marshal.PtrToStringAnsi(pullLandUseID(i));
-                TokensTable[landG][i, 1] = setting.sweepInt.ToString();
-                TokensTable[landG][i, 2] = setting.sweepRem.ToString();
-                TokensTable[landG][i, 3] = setting.lastSweep.ToString();
+                TokensTable[landG][i, 1] = setting.sweepInt.ToString(CultureInfo.InvariantCulture);
+                TokensTable[landG][i, 2] = setting.sweepRem.ToString(CultureInfo.InvariantCulture);
+                TokensTable[landG][i, 3] = setting.lastSweep.ToString(CultureInfo.InvariantCulture);
             }
         }
     }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Runtime.InteropServices;
 
 namespace EvnoMex
@@ -27,7 +28,7 @@ namespace EvnoMex
                 pull_Loading(ref setting, i);
                 TokensTable[loadG][i, 0] = Marshal.PtrToStringAnsi(pullSubID(setting.Subcatch));
                 TokensTable[loadG][i, 1] = Marshal.PtrToStringAnsi(pullPolluteID( setting.Pollut));
-                TokensTable[loadG][i, 2] = setting.Bu.ToString();
+                TokensTable[loadG][i, 2] = setting.Bu.ToString(CultureInfo.InvariantCulture);
             }
         }
     }

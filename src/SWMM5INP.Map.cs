@@ -1,3 +1,4 @@
+using System.Globalization;
 namespace EvnoMex
 {
     public partial class SWMM5INP
@@ -16,8 +17,8 @@ namespace EvnoMex
             Map setting = new Map();
             pull_Map(ref setting);
             TokensTable[map][0, 0] = "DIMENSIONS";
-            TokensTable[map][0, 1] = setting.X1.ToString() + " " + setting.Y1.ToString() + " " +
-                setting.X2.ToString() + " " + setting.Y2.ToString();
+            TokensTable[map][0, 1] = setting.X1.ToString(CultureInfo.InvariantCulture) + " " + setting.Y1.ToString(CultureInfo.InvariantCulture) + " " +
+                setting.X2.ToString(CultureInfo.InvariantCulture) + " " + setting.Y2.ToString(CultureInfo.InvariantCulture);
             TokensTable[map][1, 0] = "Units";
             TokensTable[map][1, 1] = temp[setting.Units];
             TokensTableDesc[map] = new string[2][];

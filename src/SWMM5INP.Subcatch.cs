@@ -115,17 +115,17 @@ namespace EvnoMex
                 TokensTable[subC][i, 3] = setting.area.ToString("F3", CultureInfo.InvariantCulture);
                 TokensTable[subC][i, 4] = setting.fracImperv.ToString("F2", CultureInfo.InvariantCulture);
                 TokensTable[subC][i, 5] = setting.width.ToString("F2", CultureInfo.InvariantCulture);
-                TokensTable[subC][i, 6] = setting.slope.ToString();
-                TokensTable[subC][i, 7] = setting.curbLength.ToString();
+                TokensTable[subC][i, 6] = setting.slope.ToString(CultureInfo.InvariantCulture);
+                TokensTable[subC][i, 7] = setting.curbLength.ToString(CultureInfo.InvariantCulture);
                 exportSubSnowID(i, tempWord);
                 TokensTable[subC][i, 8] = tempWord.ToString();
 
                 TokensTable[subA][i, 0] = t;
-                TokensTable[subA][i, 1] = setting.NImperv.ToString();
-                TokensTable[subA][i, 2] = setting.NPerv.ToString();
+                TokensTable[subA][i, 1] = setting.NImperv.ToString(CultureInfo.InvariantCulture);
+                TokensTable[subA][i, 2] = setting.NPerv.ToString(CultureInfo.InvariantCulture);
                 TokensTable[subA][i, 3] = setting.SImperv.ToString("F2", CultureInfo.InvariantCulture);
                 TokensTable[subA][i, 4] = setting.SPerv.ToString("F2", CultureInfo.InvariantCulture);
-                TokensTable[subA][i, 5] = setting.PctZero.ToString();
+                TokensTable[subA][i, 5] = setting.PctZero.ToString(CultureInfo.InvariantCulture);
                 // The three route flags select the internal-routing keyword. All zero gives OUTLET
                 // with an empty percent column. Only the third flag set gives IMPERVIOUS, and any
                 // other combination gives PERVIOUS.
@@ -139,36 +139,36 @@ namespace EvnoMex
                     TokensTable[subA][i, 6] = "IMPERVIOUS";
                     // Percent routed is (fOutlet1 - fOutlet3) * 100; for example 0.8 and 0.2 give
                     // 60.
-                    TokensTable[subA][i, 7] = ((setting.fOutlet1 - setting.fOutlet3) * 100.0).ToString();
+                    TokensTable[subA][i, 7] = ((setting.fOutlet1 - setting.fOutlet3) * 100.0).ToString(CultureInfo.InvariantCulture);
                 }
                 else
                 {
                     TokensTable[subA][i, 6] = "PERVIOUS";
                     // Percent routed is (1 - fOutlet1) * 100; for example fOutlet1 = 0.25 gives
                     // 75.
-                    TokensTable[subA][i, 7] = ((-1 * (setting.fOutlet1 - 1.0)) * 100.0).ToString();
+                    TokensTable[subA][i, 7] = ((-1 * (setting.fOutlet1 - 1.0)) * 100.0).ToString(CultureInfo.InvariantCulture);
                 }
 
                 if (TokensTable[options][1, 1].Equals("HORTON") ||
                     TokensTable[options][1, 1].Equals("MODIFIED_HORTON"))
                 {
                     TokensTable[infil][i, 0] = t;
-                    TokensTable[infil][i, 1] = setting.MaxRate.ToString();
-                    TokensTable[infil][i, 2] = setting.MinRate.ToString();
-                    TokensTable[infil][i, 3] = setting.decay.ToString();
+                    TokensTable[infil][i, 1] = setting.MaxRate.ToString(CultureInfo.InvariantCulture);
+                    TokensTable[infil][i, 2] = setting.MinRate.ToString(CultureInfo.InvariantCulture);
+                    TokensTable[infil][i, 3] = setting.decay.ToString(CultureInfo.InvariantCulture);
                     // dryTime is written as its absolute value, so a negative stored value appears
                     // positive here.
-                    TokensTable[infil][i, 4] = Math.Abs(setting.dryTime).ToString();
-                    TokensTable[infil][i, 5] = setting.MaxInfil.ToString();
+                    TokensTable[infil][i, 4] = Math.Abs(setting.dryTime).ToString(CultureInfo.InvariantCulture);
+                    TokensTable[infil][i, 5] = setting.MaxInfil.ToString(CultureInfo.InvariantCulture);
 
                 }
                 else if (TokensTable[options][1, 1].Equals("GREEN_AMPT") ||
                     TokensTable[options][1, 1].Equals("MODIFIED_GREEN_AMPT"))
                 {
                     TokensTable[infil][i, 0] = t;
-                    TokensTable[infil][i, 1] = setting.Suction.ToString();
-                    TokensTable[infil][i, 2] = setting.Ksat.ToString();
-                    TokensTable[infil][i, 3] = setting.IMD.ToString();
+                    TokensTable[infil][i, 1] = setting.Suction.ToString(CultureInfo.InvariantCulture);
+                    TokensTable[infil][i, 2] = setting.Ksat.ToString(CultureInfo.InvariantCulture);
+                    TokensTable[infil][i, 3] = setting.IMD.ToString(CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -215,13 +215,13 @@ namespace EvnoMex
                 TokensTable[gw][i, 0] = Marshal.PtrToStringAnsi(pullSubID(g.sub));
                 TokensTable[gw][i, 1] = Marshal.PtrToStringAnsi(pullAquiferID(g.aquifer));
                 TokensTable[gw][i, 2] = Marshal.PtrToStringAnsi(pullNodeID(g.node));
-                TokensTable[gw][i, 3] = g.surfElev.ToString();
-                TokensTable[gw][i, 4] = g.LatCoeffA1.ToString();
-                TokensTable[gw][i, 5] = g.LatCoeffB1.ToString();
-                TokensTable[gw][i, 6] = g.LatCoeffA2.ToString();
-                TokensTable[gw][i, 7] = g.LatCoeffB2.ToString();
-                TokensTable[gw][i, 8] = g.LatCoeffA3.ToString();
-                TokensTable[gw][i, 9] = g.fixedDepth.ToString();
+                TokensTable[gw][i, 3] = g.surfElev.ToString(CultureInfo.InvariantCulture);
+                TokensTable[gw][i, 4] = g.LatCoeffA1.ToString(CultureInfo.InvariantCulture);
+                TokensTable[gw][i, 5] = g.LatCoeffB1.ToString(CultureInfo.InvariantCulture);
+                TokensTable[gw][i, 6] = g.LatCoeffA2.ToString(CultureInfo.InvariantCulture);
+                TokensTable[gw][i, 7] = g.LatCoeffB2.ToString(CultureInfo.InvariantCulture);
+                TokensTable[gw][i, 8] = g.LatCoeffA3.ToString(CultureInfo.InvariantCulture);
+                TokensTable[gw][i, 9] = g.fixedDepth.ToString(CultureInfo.InvariantCulture);
                 // -99999.0 marks an unset optional value and is written as an empty field.
                 TokensTable[gw][i, 10] = g.nodeElev == -99999.0 ? "" : g.nodeElev.ToString("F0", CultureInfo.InvariantCulture);
                 TokensTable[gw][i, 11] = g.bottomElev == -99999.0 ? "" : g.bottomElev.ToString("F0", CultureInfo.InvariantCulture);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
@@ -28,11 +29,11 @@ namespace EvnoMex
                 // Substring(1) drops the first character of each roughness text, so "0.015" is
                 // written as ".015". This assumes every value is below 1 and prints with a leading
                 // zero.
-                tempDyTransect.Add("NC " + setting.nleft.ToString().Substring(1) + "     " +
-                    setting.nright.ToString().Substring(1) + "     " + setting.nchannel.ToString().Substring(1));
+                tempDyTransect.Add("NC " + setting.nleft.ToString(CultureInfo.InvariantCulture).Substring(1) + "     " +
+                    setting.nright.ToString(CultureInfo.InvariantCulture).Substring(1) + "     " + setting.nchannel.ToString(CultureInfo.InvariantCulture).Substring(1));
                 tempDyTransect.Add("X1" + " " + transID + "         " + setting.nstat.ToString() + "        " +
-                    setting.xleftbank.ToString("0.00") + "   " + setting.xrightbank.ToString("0.00") +
-                    "   0.0   0.0   0.0   " + setting.xfactor.ToString("0.0") + "   " + setting.yfactor.ToString("0.0"));
+                    setting.xleftbank.ToString("0.00", CultureInfo.InvariantCulture) + "   " + setting.xrightbank.ToString("0.00", CultureInfo.InvariantCulture) +
+                    "   0.0   0.0   0.0   " + setting.xfactor.ToString("0.0", CultureInfo.InvariantCulture) + "   " + setting.yfactor.ToString("0.0", CultureInfo.InvariantCulture));
                 string gr = "GR ";
                 for (int j = 0; j < setting.nstat; j += 1)
                 {
@@ -43,8 +44,8 @@ namespace EvnoMex
                         tempDyTransect.Add(gr.Trim());
                         gr = "GR ";
                     }
-                    gr += transElevationStation(i, j, 0).ToString("0.00") + "    " + 
-                        transElevationStation(i, j, 1).ToString("0.00") + "    ";
+                    gr += transElevationStation(i, j, 0).ToString("0.00", CultureInfo.InvariantCulture) + "    " + 
+                        transElevationStation(i, j, 1).ToString("0.00", CultureInfo.InvariantCulture) + "    ";
                 }
                 // This writes the last partial line. A transect with no stations still gets a bare
                 // "GR" line.

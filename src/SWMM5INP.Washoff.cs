@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Runtime.InteropServices;
 
 namespace EvnoMex
@@ -33,10 +34,10 @@ namespace EvnoMex
                 TokensTable[washG][i, 0] = Marshal.PtrToStringAnsi(pullLandUseID(setting.LandUseIndex));
                 TokensTable[washG][i, 1] = Marshal.PtrToStringAnsi(pullPolluteID(setting.Poll));
                 TokensTable[washG][i, 2] = wF[setting.func];
-                TokensTable[washG][i, 3] = setting.Coeff1.ToString();
-                TokensTable[washG][i, 4] = setting.Coeff2.ToString();
-                TokensTable[washG][i, 5] = setting.SweepRmv1.ToString();
-                TokensTable[washG][i, 6] = setting.BmpRmv1.ToString();
+                TokensTable[washG][i, 3] = setting.Coeff1.ToString(CultureInfo.InvariantCulture);
+                TokensTable[washG][i, 4] = setting.Coeff2.ToString(CultureInfo.InvariantCulture);
+                TokensTable[washG][i, 5] = setting.SweepRmv1.ToString(CultureInfo.InvariantCulture);
+                TokensTable[washG][i, 6] = setting.BmpRmv1.ToString(CultureInfo.InvariantCulture);
             }
         }
     }

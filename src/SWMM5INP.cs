@@ -215,15 +215,15 @@ namespace EvnoMex
                     {
                         case 0:
                             temp1 = "CONSTANT";
-                            // CONSTANT uses invariant culture so the decimal separator is a point,
-                            // while the MONTHLY values use the current culture.
+                            // CONSTANT and MONTHLY values use the invariant culture, so the decimal
+                            // separator is a point.
                             temp2 = temp[0].ToString("F1", System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         case 1:
                             temp1 = "MONTHLY";
                             for (int j = 0; j < 12; j++)
                             {
-                                temp2 = temp2 + temp[j].ToString() + " ";
+                                temp2 = temp2 + temp[j].ToString(System.Globalization.CultureInfo.InvariantCulture) + " ";
                             }
                             break;
                         case 2:
@@ -328,7 +328,7 @@ namespace EvnoMex
                             break;
                         case 3:
                             temp1 = "SNOWMELT";
-                            temp2 = temp.snotmp.ToString() + " " + temp.tipm.ToString() + " " + temp.rnm.ToString() + " " + temp.elev.ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + " " +
+                            temp2 = temp.snotmp.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + temp.tipm.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + temp.rnm.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + temp.elev.ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + " " +
                                 temp.anglat.ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + " " + temp.dtlong.ToString("F1", System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         case 4:
@@ -381,7 +381,7 @@ namespace EvnoMex
                 {
                     temp2 = "";
                     for (int j = 0; j < 12; j++)
-                        temp2 = temp2 + pullAdjustValue(j, taglist[i]).ToString() + " ";
+                        temp2 = temp2 + pullAdjustValue(j, taglist[i]).ToString(System.Globalization.CultureInfo.InvariantCulture) + " ";
                     switch (taglist[i])
                     {
                         case 0:
@@ -608,7 +608,7 @@ namespace EvnoMex
                         this.TokensTable[k][i, 1] = (h < 10 ? "0" + h.ToString() + ":" : h.ToString() + ":") + (m < 10 ? "0" + m.ToString() + ":" : m.ToString() + ":") + (s < 10 ? "0" + s.ToString() : s.ToString());
                         break;
                     case 14:
-                        this.TokensTable[k][i, 1] = options.Route_Step.ToString();
+                        this.TokensTable[k][i, 1] = options.Route_Step.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     case 15:
                         convertSeconds2Time(options.Rule_Step, out h, out m, out s);
@@ -628,16 +628,16 @@ namespace EvnoMex
                         this.TokensTable[k][i, 1] = PondAllowed;
                         break;
                     case 20:
-                        this.TokensTable[k][i, 1] = options.VariStep.ToString();
+                        this.TokensTable[k][i, 1] = options.VariStep.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         break; 
                     case 21:
                         this.TokensTable[k][i, 1] = nflim[options.NormFlowLim];
                         break;
                     case 22:
-                        this.TokensTable[k][i, 1] = options.LenStep.ToString();
+                        this.TokensTable[k][i, 1] = options.LenStep.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     case 23:
-                        this.TokensTable[k][i, 1] = options.MinSurfArea.ToString();
+                        this.TokensTable[k][i, 1] = options.MinSurfArea.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     case 24:
                         string temp3="";
@@ -673,7 +673,7 @@ namespace EvnoMex
                         this.TokensTable[k][i, 1] = offsetd[options.LinkOffsets];
                         break;
                     case 30:
-                        this.TokensTable[k][i, 1] = options.MinSlope.ToString();
+                        this.TokensTable[k][i, 1] = options.MinSlope.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     case 31:
                         this.TokensTable[k][i, 1] = IgnoreSnowmelt;
@@ -691,19 +691,19 @@ namespace EvnoMex
                         this.TokensTable[k][i, 1] = options.Max_Trials.ToString();
                         break;
                     case 36:
-                        this.TokensTable[k][i, 1] = options.HeadTol.ToString();
+                        this.TokensTable[k][i, 1] = options.HeadTol.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         break;  
                     case 37:
-                        this.TokensTable[k][i, 1] = options.SysFlow.ToString();
+                        this.TokensTable[k][i, 1] = options.SysFlow.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         break;  
                     case 38:
-                        this.TokensTable[k][i, 1] = options.LatFlow.ToString();
+                        this.TokensTable[k][i, 1] = options.LatFlow.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     case 39:
                         this.TokensTable[k][i, 1] = IgnoreRDII;
                         break;
                     case 40:
-                        this.TokensTable[k][i, 1] = options.MinStep.ToString();
+                        this.TokensTable[k][i, 1] = options.MinStep.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         break; 
                     case 41:
                         this.TokensTable[k][i, 1] = options.Threads.ToString();
@@ -763,7 +763,7 @@ namespace EvnoMex
                 // becomes "0:15".
                 int rainintvl = raingage.rainInterval/3600;
                 this.TokensTable[k][i, 2] = rainintvl.ToString() + ":" + ((raingage.rainInterval-rainintvl*3600) / 60).ToString("D2");
-                this.TokensTable[k][i, 3] = (raingage.snowFactor).ToString();
+                this.TokensTable[k][i, 3] = (raingage.snowFactor).ToString(System.Globalization.CultureInfo.InvariantCulture);
                 string temp = "  ";
                 // Missing fields are written as placeholders, "*" in quotes for the format and *
                 // for the file name, so the columns stay in place.

@@ -6,7 +6,7 @@ namespace EvnoMex.Tests
 {
     public class NetworkTests
     {
-        [Fact]
+        [Fact, CommaCulture]
         public void NetworkSectionsReadAndRoundTrip()
         {
             SWMM5INP inp = TestFiles.Read("network.inp");
@@ -37,7 +37,7 @@ namespace EvnoMex.Tests
             Assert.Equal("10 5", TestFiles.Cell(inp, "[CURVES]", 4, 2) + " " + TestFiles.Cell(inp, "[CURVES]", 4, 3));
             Assert.Equal(".5", TestFiles.Cell(inp, "[CURVES]", 8, 2));
             Assert.Equal("850.5", TestFiles.Cell(inp, "[VERTICES]", 0, 2));
-            Assert.Equal("S1", TestFiles.Cell(inp, "[Polygons]", 2, 0));
+            Assert.Equal("S1 850.5", TestFiles.Cell(inp, "[Polygons]", 2, 0) + " " + TestFiles.Cell(inp, "[Polygons]", 2, 2));
             TestFiles.AssertRoundTrip(inp);
         }
 
@@ -48,7 +48,7 @@ namespace EvnoMex.Tests
                 "  ERROR 209: undefined node O9");
         }
 
-        [Fact]
+        [Fact, CommaCulture]
         public void CheckMissingCoordinatesListsAndAddsSquares()
         {
             SWMM5INP inp = TestFiles.Read("network_jobs.inp");
@@ -60,7 +60,7 @@ namespace EvnoMex.Tests
             Assert.Contains("1 subcatchments without polygons." + nl + "  S1" + nl, inp.ErrorMsg);
             Assert.Equal(3, inp.TokensRow[kp]);
             Assert.Equal(2, inp.CheckMissingCoordinates(true));
-            Assert.Contains("  S1 squared polygon added at outlet node J2 with area = 4.000 acres", inp.ErrorMsg);
+            Assert.Contains("  S1 squared polygon added at outlet node J2 with area = " + 4.0.ToString("0.000") + " acres", inp.ErrorMsg);
             Assert.Equal(8, inp.TokensRow[kp]);
             Assert.Equal("S1 408.760 508.710", TestFiles.Cell(inp, "[Polygons]", 3, 0) + " " + TestFiles.Cell(inp, "[Polygons]", 3, 1) + " " + TestFiles.Cell(inp, "[Polygons]", 3, 2));
         }
@@ -79,7 +79,7 @@ namespace EvnoMex.Tests
             Assert.Equal(3, inp.TokensRow[inp.get_ktokens("[COORDINATES]")]);
         }
 
-        [Fact]
+        [Fact, CommaCulture]
         public void TransectsBecomeArraysAndParseErrorsAreReported()
         {
             SWMM5INP inp = TestFiles.Read("network_jobs.inp");
@@ -95,7 +95,7 @@ namespace EvnoMex.Tests
             Assert.StartsWith("Error while parsing Station: x", inp.profileErrorMessage);
         }
 
-        [Fact]
+        [Fact, CommaCulture]
         public void CreatesADefaultRaingageAndAnOutletAtTheMapCentre()
         {
             SWMM5INP inp = TestFiles.Read("network_jobs.inp");
@@ -108,7 +108,7 @@ namespace EvnoMex.Tests
             Assert.Equal(4, inp.TokensRow[kj]);
             Assert.Equal("DefOut", inp.TokensTable[kj][3, 0]);
             Assert.Equal(5, inp.TokensRow[kc]);
-            Assert.Equal("DefOut 500 300", inp.TokensTable[kc][3, 0] + " " + inp.TokensTable[kc][3, 1] + " " + inp.TokensTable[kc][3, 2]);
+            Assert.Equal("DefOut 500.25 300.25", inp.TokensTable[kc][3, 0] + " " + inp.TokensTable[kc][3, 1] + " " + inp.TokensTable[kc][3, 2]);
             Assert.Equal("O1", inp.TokensTable[kc][4, 0]);
         }
     }

@@ -9,7 +9,7 @@ namespace EvnoMex.Tests
     /// </summary>
     public class QualityTests
     {
-        [Fact]
+        [Fact, CommaCulture]
         public void ReadsQualityAndMapLayersAndWritesThemBack()
         {
             SWMM5INP inp = TestFiles.Read("quality.inp");

@@ -5,7 +5,7 @@ namespace EvnoMex.Tests
 {
     public class SettingsTests
     {
-        [Fact]
+        [Fact, CommaCulture]
         public void SettingsSectionsReadWithDescriptionsAndRoundTrip()
         {
             SWMM5INP inp = TestFiles.Read("settings.inp");

@@ -5,7 +5,7 @@ namespace EvnoMex.Tests
 {
     public class SubcatchTests
     {
-        [Fact]
+        [Fact, CommaCulture]
         public void SubcatchmentSectionsReadAndRoundTrip()
         {
             SWMM5INP inp = TestFiles.Read("subcatch.inp");
@@ -18,6 +18,8 @@ namespace EvnoMex.Tests
             Assert.Equal("PERVIOUS 75", TestFiles.Cell(inp, "[SUBAREAS]", 2, 6) + " " + TestFiles.Cell(inp, "[SUBAREAS]", 2, 7));
             Assert.Equal("10", TestFiles.Cell(inp, "[INFILTRATION]", 1, 5));
             Assert.Equal("Evap", TestFiles.Cell(inp, "[AQUIFERS]", 0, 13));
+            Assert.Equal("0.46 0.13 0.35 0.002", TestFiles.Cell(inp, "[AQUIFERS]", 0, 1) + " " + TestFiles.Cell(inp, "[AQUIFERS]", 0, 2) + " " +
+                TestFiles.Cell(inp, "[AQUIFERS]", 0, 7) + " " + TestFiles.Cell(inp, "[AQUIFERS]", 0, 9));
             Assert.Equal(2, inp.TokensRow[inp.get_ktokens("[GROUNDWATER]")]);
             Assert.Equal("6", TestFiles.Cell(inp, "[GROUNDWATER]", 0, 10));
             Assert.Equal("0.001*(Hgw-5) + 0.2", TestFiles.Cell(inp, "[GWF]", 0, 2));

@@ -1,7 +1,10 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Reflection;
 using EvnoMex;
 using Xunit;
+using Xunit.Sdk;
 
 // The engine holds one model at a time, so tests that read files must not run at once.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -97,6 +100,26 @@ namespace EvnoMex.Tests
                 }
             }
             return again;
+        }
+    }
+
+    /// <summary>
+    /// Runs a test under a culture that writes a decimal comma, as on many users' machines; the
+    /// input file keeps its decimal point whatever the culture.
+    /// </summary>
+    class CommaCultureAttribute : BeforeAfterTestAttribute
+    {
+        CultureInfo culture;
+
+        public override void Before(MethodInfo test)
+        {
+            culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        }
+
+        public override void After(MethodInfo test)
+        {
+            CultureInfo.CurrentCulture = culture;
         }
     }
 }

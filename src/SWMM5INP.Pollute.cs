@@ -40,16 +40,16 @@ namespace EvnoMex
                             TokensTable[pollutant][i, 1] = temp[setting.units];
                             break;
                         case 2:
-                            TokensTable[pollutant][i, 2] = setting.pptConcen.ToString("F1", CultureInfo.InvariantCulture);
+                            TokensTable[pollutant][i, 2] = setting.pptConcen.ToString(CultureInfo.InvariantCulture);
                             break;
                         case 3:
-                            TokensTable[pollutant][i, 3] = setting.gwConcen.ToString("F1", CultureInfo.InvariantCulture);
+                            TokensTable[pollutant][i, 3] = setting.gwConcen.ToString(CultureInfo.InvariantCulture);
                             break;
                         case 4:
-                            TokensTable[pollutant][i, 4] = setting.rdiiConcen.ToString("F1", CultureInfo.InvariantCulture);
+                            TokensTable[pollutant][i, 4] = setting.rdiiConcen.ToString(CultureInfo.InvariantCulture);
                             break;
                         case 5:
-                            TokensTable[pollutant][i, 5] = setting.kDecay.ToString("F1", CultureInfo.InvariantCulture);
+                            TokensTable[pollutant][i, 5] = setting.kDecay.ToString(CultureInfo.InvariantCulture);
                             break;
                         case 6:
                             TokensTable[pollutant][i, 6] = setting.snowOnly == 0 ? "NO" : "YES";
@@ -60,13 +60,13 @@ namespace EvnoMex
                             TokensTable[pollutant][i,7] = setting.coPollut == -1 ? "*" : Marshal.PtrToStringAnsi(pullPolluteID(setting.coPollut));
                             break;
                         case 8:
-                            TokensTable[pollutant][i,8] = setting.coPollut == -1 ? "0.0" : setting.coFraction.ToString("F1", CultureInfo.InvariantCulture);
+                            TokensTable[pollutant][i,8] = setting.coPollut == -1 ? "0.0" : setting.coFraction.ToString(CultureInfo.InvariantCulture);
                             break;
                         case 9:
-                            TokensTable[pollutant][i,9] =setting.dwfConcen.ToString("F1", CultureInfo.InvariantCulture);
+                            TokensTable[pollutant][i,9] =setting.dwfConcen.ToString(CultureInfo.InvariantCulture);
                             break;
                         case 10:
-                            TokensTable[pollutant][i,10] = setting.initConcen.ToString("F1", CultureInfo.InvariantCulture);
+                            TokensTable[pollutant][i,10] = setting.initConcen.ToString(CultureInfo.InvariantCulture);
                             break;
                     }
                 }

@@ -16,7 +16,7 @@ namespace EvnoMex.Tests
             Assert.Equal("MG/L", TestFiles.Cell(inp, "[POLLUTANTS]", 0, 1));
             Assert.Null(TestFiles.Cell(inp, "[POLLUTANTS]", 0, 6));
             Assert.Equal("TSS", TestFiles.Cell(inp, "[POLLUTANTS]", 1, 7));
-            Assert.Equal("0.2", TestFiles.Cell(inp, "[POLLUTANTS]", 1, 8));
+            Assert.Equal("0.05 0.2", TestFiles.Cell(inp, "[POLLUTANTS]", 1, 5) + " " + TestFiles.Cell(inp, "[POLLUTANTS]", 1, 8));
             Assert.Equal("0.5", TestFiles.Cell(inp, "[LANDUSES]", 0, 2));
             Assert.Equal("CURB", TestFiles.Cell(inp, "[BUILDUP]", 1, 6));
             Assert.Equal("EMC", TestFiles.Cell(inp, "[WASHOFF]", 1, 2));

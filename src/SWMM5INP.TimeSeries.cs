@@ -78,7 +78,7 @@ namespace EvnoMex
                                 hInt += 1;
                             }
                             TokensTable[tsG][currentRow, 2] = hInt.ToString("F0", CultureInfo.InvariantCulture) + ":" + 
-                                (m < 10? "0": "") + m.ToString("F0", CultureInfo.InvariantCulture);
+                                (Math.Round(m) < 10? "0": "") + m.ToString("F0", CultureInfo.InvariantCulture);
                         }
                         TokensTable[tsG][currentRow, 3] = points.Y.ToString("F3", CultureInfo.InvariantCulture);
                     }

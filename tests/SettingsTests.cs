@@ -21,6 +21,7 @@ namespace EvnoMex.Tests
                 TestFiles.Cell(inp, "[TIMESERIES]", 1, 2) + " " + TestFiles.Cell(inp, "[TIMESERIES]", 1, 3));
             Assert.Equal("37:30", TestFiles.Cell(inp, "[TIMESERIES]", 3, 2));
             Assert.Equal("\"series.dat\"", TestFiles.Cell(inp, "[TIMESERIES]", 4, 2));
+            Assert.Equal("0:10", TestFiles.Cell(inp, "[TIMESERIES]", 5, 2));
             Assert.Equal("1 2 3 4 5 6 7", TestFiles.Cell(inp, "[PATTERNS]", 2, 2).Replace("   ", " "));
             Assert.Equal("NONE", TestFiles.Cell(inp, "[REPORT]", 3, 1));
             Assert.StartsWith("1 1 1 1 1 1 1.1", TestFiles.Cell(inp, "[ADJUSTMENTS]", 1, 2));

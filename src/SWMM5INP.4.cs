@@ -852,6 +852,9 @@ namespace EvnoMex
                     {
                         if (lk[i] > -1)
                         {
+                            // A junction already merged away hands its duplicates on to the node
+                            // it was merged into.
+                            if (lt[lk[i]] == 0 && lk[lk[i]] > -1) lk[i] = lk[lk[i]];
                             // Non-junction duplicates are only reported, because merging them
                             // would drop their type-specific data.
                             if (lt[i] == 0)

@@ -77,6 +77,12 @@ namespace EvnoMex.Tests
             Assert.Equal(-1, inp.get_krow1(inp.get_ktokens("[JUNCTIONS]"), 0, "J2"));
             Assert.Equal(-1, inp.get_krow1(inp.get_ktokens("[COORDINATES]"), 0, "J2"));
             Assert.Equal(3, inp.TokensRow[inp.get_ktokens("[COORDINATES]")]);
+            // J3 within the tolerance of J2 but not of J1: it goes to J1 too, as J2 is merged away
+            inp = TestFiles.Read("network_jobs.inp");
+            inp.TokensTable[inp.get_ktokens("[COORDINATES]")][2, 1] = "200.12";
+            Assert.Contains("Replacing Node J3 by J1", inp.DetectDuplicatedNodes(0.1, true));
+            Assert.Equal("J1 J1", TestFiles.Cell(inp, "[CONDUITS]", 0, 1) + " " + TestFiles.Cell(inp, "[CONDUITS]", 0, 2));
+            Assert.Equal("J1", TestFiles.Cell(inp, "[CONDUITS]", 1, 1));
         }
 
         [Fact, CommaCulture]

@@ -141,9 +141,10 @@ namespace EvnoMex
             temp2 = temp2.Substring(0, temp2.IndexOf("/!/"));
             temp3 = temp3.Substring(0, temp3.IndexOf("/!/"));
             
-            // Only non-empty fields count toward the row total, but rows are filled in fixed
-            // order, so an empty first field with a non-empty third shifts the third into row 1
-            // and drops it, since row i always takes field i.
+            // Only non-empty fields count toward the row total, and rows are filled in fixed
+            // order, so empty fields are first closed up: the non-empty ones take rows 0, 1, 2.
+            if (temp2.Equals("")) { temp2 = temp3; temp3 = ""; }
+            if (temp1.Equals("")) { temp1 = temp2; temp2 = temp3; temp3 = ""; }
             int n = 0;
             if (!temp1.Equals(""))
                 n = n + 1;

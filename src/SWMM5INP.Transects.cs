@@ -26,11 +26,9 @@ namespace EvnoMex
             {
                 pull_Transect(ref setting, i);
                 transID = Marshal.PtrToStringAnsi(pullTransectID(i));
-                // Substring(1) drops the first character of each roughness text, so "0.015" is
-                // written as ".015". This assumes every value is below 1 and prints with a leading
-                // zero.
-                tempDyTransect.Add("NC " + setting.nleft.ToString(CultureInfo.InvariantCulture).Substring(1) + "     " +
-                    setting.nright.ToString(CultureInfo.InvariantCulture).Substring(1) + "     " + setting.nchannel.ToString(CultureInfo.InvariantCulture).Substring(1));
+                // Each roughness is written without a leading zero, so "0.015" becomes ".015".
+                tempDyTransect.Add("NC " + setting.nleft.ToString("#.0##########", CultureInfo.InvariantCulture) + "     " +
+                    setting.nright.ToString("#.0##########", CultureInfo.InvariantCulture) + "     " + setting.nchannel.ToString("#.0##########", CultureInfo.InvariantCulture));
                 tempDyTransect.Add("X1" + " " + transID + "         " + setting.nstat.ToString() + "        " +
                     setting.xleftbank.ToString("0.00", CultureInfo.InvariantCulture) + "   " + setting.xrightbank.ToString("0.00", CultureInfo.InvariantCulture) +
                     "   0.0   0.0   0.0   " + setting.xfactor.ToString("0.0", CultureInfo.InvariantCulture) + "   " + setting.yfactor.ToString("0.0", CultureInfo.InvariantCulture));

@@ -652,17 +652,21 @@ public  class SWMM5OUT
    //*************************************************
    bool OutOpen(int offset, System.IO.SeekOrigin origin)
    {
+    outData = null;
     try
     {
      // FileMode.Open fails if the file does not exist. An IOException is caught and stored in
-     // ErrorMsg, but other exceptions reach the caller.
-     outData = new FileStream(fileName, System.IO.FileMode.Open);
+     // ErrorMsg, but other exceptions reach the caller. The file is only read, so a read-only
+     // file or one that a running simulation still holds open can be read too.
+     outData = new FileStream(fileName, System.IO.FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
      outData.Seek(offset, origin);
      br = new BinaryReader(outData);
      return true;
     }
     catch(IOException e)
     {
+     // A stream opened here whose seek failed (a file too short) is closed again.
+     if(outData!=null) outData.Close();
      ErrorMsg = ".out File couldn't be opened. Error: "+ e.Message;
      return false;
     }
@@ -725,6 +729,8 @@ public  class SWMM5OUT
     }
     catch(Exception e)
     {
+     // A read that fails, as on a truncated file, leaves the reader open; it is closed here.
+     if(br!=null) br.Close();
      ErrorMsg = "Read Error: "+ e.Message;
      return false;
     }

@@ -51,7 +51,7 @@ namespace EvnoMex.Tests
         [Fact, CommaCulture]
         public void CheckMissingCoordinatesListsAndAddsSquares()
         {
-            SWMM5INP inp = TestFiles.Read("network_jobs.inp");
+            SWMM5INP inp = TestFiles.Read("network_checks.inp");
             int kc = inp.get_ktokens("[COORDINATES]"), kp = inp.get_ktokens("[Polygons]");
             inp.DeleteRows(kc, new[] { true, true, true, false });
             Assert.Equal(2, inp.CheckMissingCoordinates(false));
@@ -68,7 +68,7 @@ namespace EvnoMex.Tests
         [Fact]
         public void DetectDuplicatedNodesReportsAndMergesAJunction()
         {
-            SWMM5INP inp = TestFiles.Read("network_jobs.inp");
+            SWMM5INP inp = TestFiles.Read("network_checks.inp");
             Assert.Equal("", inp.DetectDuplicatedNodes(0.01, false));
             Assert.StartsWith("Warning: There are 1 nodes at duplicated positions.", inp.DetectDuplicatedNodes(0.1, false));
             Assert.Contains("Replacing Node J2 by J1", inp.DetectDuplicatedNodes(0.1, true));
@@ -78,7 +78,7 @@ namespace EvnoMex.Tests
             Assert.Equal(-1, inp.get_krow1(inp.get_ktokens("[COORDINATES]"), 0, "J2"));
             Assert.Equal(3, inp.TokensRow[inp.get_ktokens("[COORDINATES]")]);
             // J3 within the tolerance of J2 but not of J1: it goes to J1 too, as J2 is merged away
-            inp = TestFiles.Read("network_jobs.inp");
+            inp = TestFiles.Read("network_checks.inp");
             inp.TokensTable[inp.get_ktokens("[COORDINATES]")][2, 1] = "200.12";
             Assert.Contains("Replacing Node J3 by J1", inp.DetectDuplicatedNodes(0.1, true));
             Assert.Equal("J1 J1", TestFiles.Cell(inp, "[CONDUITS]", 0, 1) + " " + TestFiles.Cell(inp, "[CONDUITS]", 0, 2));
@@ -88,7 +88,7 @@ namespace EvnoMex.Tests
         [Fact, CommaCulture]
         public void TransectsBecomeArraysAndParseErrorsAreReported()
         {
-            SWMM5INP inp = TestFiles.Read("network_jobs.inp");
+            SWMM5INP inp = TestFiles.Read("network_checks.inp");
             Assert.Equal(1, inp.getArraysFromTransects());
             Assert.Equal("T1", inp.profileName[0]);
             Assert.Equal(0.03f, inp.profileRoughness[0, 2]);
@@ -104,7 +104,7 @@ namespace EvnoMex.Tests
         [Fact, CommaCulture]
         public void CreatesADefaultRaingageAndAnOutletAtTheMapCentre()
         {
-            SWMM5INP inp = TestFiles.Read("network_jobs.inp");
+            SWMM5INP inp = TestFiles.Read("network_checks.inp");
             int kr = inp.get_ktokens("[RAINGAGES]"), kj = inp.get_ktokens("[JUNCTIONS]"), kc = inp.get_ktokens("[COORDINATES]");
             inp.CreateDefaultRaingage();
             Assert.Equal(1, inp.TokensRow[kr]);

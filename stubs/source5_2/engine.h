@@ -1,8 +1,8 @@
 /* Stand-in for the native engine library "source5_2" that the C# class SWMM5INP calls
-   (src/SWMM5INPsave.cs). The engine itself is not available; this small replacement reads the
-   input file itself and hands every value back through the same exports. engine.h holds what
-   the parts of the stand-in share: the rows of the file, the objects they define and the error
-   report. */
+   (src/SWMM5INP.Declarations.cs). The engine itself is not available; this small replacement
+   reads the input file itself and hands every value back through the same exports. engine.h
+   holds what the parts of the stand-in share: the rows of the file, the objects they define
+   and the error report. */
 #ifndef ENGINE_H
 #define ENGINE_H
 
@@ -78,10 +78,10 @@ int    parse_time(const char *s, int *h, int *mi, int *sec);  /* H:MM[:SS] or de
 int curve_point(TableData *p, int curve, int k);
 
 /* Each part checks its own sections while the file is read, reporting what is wrong. */
-void check_options(void);      /* options.c:  Group A, title and options */
-void check_settings(void);     /* settings.c: Group A */
-void check_subcatch(void);     /* subcatch.c: Group B */
-void check_network(void);      /* network.c:  Group C */
-void check_quality(void);      /* quality.c:  Group D */
+void check_options(void);      /* options.c:  title and options */
+void check_settings(void);     /* settings.c */
+void check_subcatch(void);     /* subcatch.c */
+void check_network(void);      /* network.c */
+void check_quality(void);      /* quality.c */
 
 #endif

@@ -1,5 +1,5 @@
 /* Stand-in for the native engine library "source5_2" that the C# class SWMM5INP calls.
-   Group C: the conveyance network (nodes, links, cross sections, transects, inflows,
+   The conveyance network (nodes, links, cross sections, transects, inflows,
    DWF, RDII, treatment, curves, unit hydrographs, coordinates, vertices, polygons). */
 #include <stdlib.h>
 #include <string.h>

@@ -1,5 +1,5 @@
 /* Stand-in for the native engine library "source5_2" that the C# class SWMM5INP calls.
-   Group A: the title and the [OPTIONS] section. */
+   The title and the [OPTIONS] section. */
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>

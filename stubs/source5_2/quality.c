@@ -1,5 +1,5 @@
 /* Stand-in for the native engine library "source5_2" that the C# class SWMM5INP calls.
-   Group D: pollutants, land uses, buildup, washoff, control rules, tags, labels, symbols
+   Pollutants, land uses, buildup, washoff, control rules, tags, labels, symbols
    and profiles. */
 #include <stdlib.h>
 #include <string.h>

@@ -1,5 +1,5 @@
 /* Stand-in for the native engine library "source5_2" that the C# class SWMM5INP calls.
-   Group A: files, evaporation, temperature, adjustments, rain gages,
+   Files, evaporation, temperature, adjustments, rain gages,
    report, map, backdrop, events, time series and patterns. */
 #include <stdio.h>
 #include <stdlib.h>

@@ -1,5 +1,5 @@
 /* Stand-in for the native engine library "source5_2" that the C# class SWMM5INP calls.
-   Group B: subcatchments and what hangs on them (subareas, infiltration, aquifers,
+   Subcatchments and what hangs on them (subareas, infiltration, aquifers,
    groundwater, GWF, snowpacks, LID controls and usage, coverages, loadings). */
 #include <stddef.h>
 #include <stdlib.h>

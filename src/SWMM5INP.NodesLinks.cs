@@ -29,12 +29,9 @@ namespace EvnoMex
 
             // get the index of the tokens 
             int token_jnodes = get_ktokens("[JUNCTIONS]");
-            // Each token name is paired with a counter that is not its namesake. Outfalls use
-            // snodes, storage uses dnodes, and dividers use inodes. The row counters used inside
-            // the loop follow this same pairing.
-            int token_snodes = get_ktokens("[OUTFALLS]");
-            int token_dnodes = get_ktokens("[STORAGE]");
-            int token_inodes = get_ktokens("[DIVIDERS]");
+            int token_onodes = get_ktokens("[OUTFALLS]");
+            int token_snodes = get_ktokens("[STORAGE]");
+            int token_dnodes = get_ktokens("[DIVIDERS]");
             int token_coords = get_ktokens("[COORDINATES]");
             int token_inflow = get_ktokens("[INFLOWS]");
             int token_rdii = get_ktokens("[RDII]");
@@ -45,20 +42,20 @@ namespace EvnoMex
             TokensCol[token_jnodes] = 6;
             TokensTableDesc[token_jnodes] = new string[numbers.Jnodes][];
 
-            TokensTable[token_snodes] = new string[numbers.Onodes, 6];
-            TokensRow[token_snodes] = numbers.Onodes;
-            TokensCol[token_snodes] = 6;
-            TokensTableDesc[token_snodes] = new string[numbers.Onodes][];
+            TokensTable[token_onodes] = new string[numbers.Onodes, 6];
+            TokensRow[token_onodes] = numbers.Onodes;
+            TokensCol[token_onodes] = 6;
+            TokensTableDesc[token_onodes] = new string[numbers.Onodes][];
 
-            TokensTable[token_dnodes] = new string[numbers.Snodes, 11];
-            TokensRow[token_dnodes] = numbers.Snodes;
-            TokensCol[token_dnodes] = 11;
-            TokensTableDesc[token_dnodes] = new string[numbers.Snodes][];
+            TokensTable[token_snodes] = new string[numbers.Snodes, 11];
+            TokensRow[token_snodes] = numbers.Snodes;
+            TokensCol[token_snodes] = 11;
+            TokensTableDesc[token_snodes] = new string[numbers.Snodes][];
 
-            TokensTable[token_inodes] = new string[numbers.Dnodes, 5];
-            TokensRow[token_inodes] = numbers.Dnodes;
-            TokensCol[token_inodes] = 5;
-            TokensTableDesc[token_inodes] = new string[numbers.Dnodes][];
+            TokensTable[token_dnodes] = new string[numbers.Dnodes, 5];
+            TokensRow[token_dnodes] = numbers.Dnodes;
+            TokensCol[token_dnodes] = 5;
+            TokensTableDesc[token_dnodes] = new string[numbers.Dnodes][];
 
             TokensTable[token_coords] = new string[numbers.nodes, 3];
             TokensRow[token_coords] = numbers.nodes;
@@ -89,10 +86,10 @@ namespace EvnoMex
             nodesPull.sewerA = 0;
 
             // Dynamic list to create table for inflows
-            var IDs = new List<string[]>();
+            var inflowRows = new List<string[]>();
 
             // Dynamic list to create table for RDII
-            var rdiiIDs = new List<string[]>();
+            var rdiiRows = new List<string[]>();
 
             // Pull other node data
             NodeData nodeX = default(NodeData);
@@ -184,20 +181,20 @@ namespace EvnoMex
                         if (outX.routeTo >= 0)
                             nodeX.routeName = Marshal.PtrToStringAnsi(pullSubID(outX.routeTo));
 
-                        TokensTable[token_snodes][onodes, 0] = pullString;
-                        TokensTable[token_snodes][onodes, 1] = nodesPull.invertElev.ToString(CultureInfo.InvariantCulture);
-                        TokensTable[token_snodes][onodes, 2] = nodeX.OSType;
+                        TokensTable[token_onodes][onodes, 0] = pullString;
+                        TokensTable[token_onodes][onodes, 1] = nodesPull.invertElev.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[token_onodes][onodes, 2] = nodeX.OSType;
                         if (outX.type == 2)
-                            TokensTable[token_snodes][onodes, 3] = outX.fixedStage.ToString(CultureInfo.InvariantCulture);
+                            TokensTable[token_onodes][onodes, 3] = outX.fixedStage.ToString(CultureInfo.InvariantCulture);
                         else
-                            TokensTable[token_snodes][onodes, 3] = nodeX.stageName;
+                            TokensTable[token_onodes][onodes, 3] = nodeX.stageName;
                         // The flap gate is stored as a char. Only the NUL character counts as
                         // "NO". Any other value, including the initial '0', is written as "YES".
                         if (outX.hasFlapGate.ToString().Equals("\0"))
-                            TokensTable[token_snodes][onodes, 4] = "NO";
+                            TokensTable[token_onodes][onodes, 4] = "NO";
                         else
-                            TokensTable[token_snodes][onodes, 4] = "YES";
-                        TokensTable[token_snodes][onodes, 5] = nodeX.routeName;
+                            TokensTable[token_onodes][onodes, 4] = "YES";
+                        TokensTable[token_onodes][onodes, 5] = nodeX.routeName;
                         onodes++;
                         break;
 
@@ -219,20 +216,20 @@ namespace EvnoMex
                             nodeX.SSType = "FUNCTIONAL";
                         }
 
-                        TokensTable[token_dnodes][snodes, 0] = pullString;
-                        TokensTable[token_dnodes][snodes, 1] = nodesPull.invertElev.ToString(CultureInfo.InvariantCulture);
-                        TokensTable[token_dnodes][snodes, 2] = nodesPull.fullDepth.ToString(CultureInfo.InvariantCulture);
-                        TokensTable[token_dnodes][snodes, 3] = nodesPull.initDepth.ToString(CultureInfo.InvariantCulture);
-                        TokensTable[token_dnodes][snodes, 4] = nodeX.SSType;
+                        TokensTable[token_snodes][snodes, 0] = pullString;
+                        TokensTable[token_snodes][snodes, 1] = nodesPull.invertElev.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[token_snodes][snodes, 2] = nodesPull.fullDepth.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[token_snodes][snodes, 3] = nodesPull.initDepth.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[token_snodes][snodes, 4] = nodeX.SSType;
                         if (nodeX.SSType.Equals("FUNCTIONAL"))
-                            TokensTable[token_dnodes][snodes, 5] = storeX.aCoeff.ToString(CultureInfo.InvariantCulture);
+                            TokensTable[token_snodes][snodes, 5] = storeX.aCoeff.ToString(CultureInfo.InvariantCulture);
                         else
-                            TokensTable[token_dnodes][snodes, 5] = nodeX.stageName;
-                        TokensTable[token_dnodes][snodes, 6] = nodeX.SSType.Equals("FUNCTIONAL") ? storeX.aExpon.ToString(CultureInfo.InvariantCulture) : ""; // exponent
-                        TokensTable[token_dnodes][snodes, 7] = nodeX.SSType.Equals("FUNCTIONAL") ? storeX.aConst.ToString(CultureInfo.InvariantCulture) : ""; // constant
-                        TokensTable[token_dnodes][snodes, 8] = nodesPull.pondedArea.ToString(CultureInfo.InvariantCulture);
-                        TokensTable[token_dnodes][snodes, 9] = storeX.fEvap.ToString(CultureInfo.InvariantCulture);
-                        TokensTable[token_dnodes][snodes, 10] = ""; // suction head
+                            TokensTable[token_snodes][snodes, 5] = nodeX.stageName;
+                        TokensTable[token_snodes][snodes, 6] = nodeX.SSType.Equals("FUNCTIONAL") ? storeX.aExpon.ToString(CultureInfo.InvariantCulture) : ""; // exponent
+                        TokensTable[token_snodes][snodes, 7] = nodeX.SSType.Equals("FUNCTIONAL") ? storeX.aConst.ToString(CultureInfo.InvariantCulture) : ""; // constant
+                        TokensTable[token_snodes][snodes, 8] = nodesPull.pondedArea.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[token_snodes][snodes, 9] = storeX.fEvap.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[token_snodes][snodes, 10] = ""; // suction head
                         snodes++;
                         break;
 
@@ -266,11 +263,11 @@ namespace EvnoMex
                         }
                         nodeX.linkName = Marshal.PtrToStringAnsi(pullLinkID(divideX.link));
 
-                        TokensTable[token_inodes][dnodes, 0] = pullString;
-                        TokensTable[token_inodes][dnodes, 1] = nodesPull.invertElev.ToString(CultureInfo.InvariantCulture);
-                        TokensTable[token_inodes][dnodes, 2] = nodeX.linkName;
-                        TokensTable[token_inodes][dnodes, 3] = nodeX.DSType;
-                        TokensTable[token_inodes][dnodes, 4] = divType;
+                        TokensTable[token_dnodes][dnodes, 0] = pullString;
+                        TokensTable[token_dnodes][dnodes, 1] = nodesPull.invertElev.ToString(CultureInfo.InvariantCulture);
+                        TokensTable[token_dnodes][dnodes, 2] = nodeX.linkName;
+                        TokensTable[token_dnodes][dnodes, 3] = nodeX.DSType;
+                        TokensTable[token_dnodes][dnodes, 4] = divType;
                         dnodes++;
                         break;
 
@@ -307,8 +304,7 @@ namespace EvnoMex
                     inflowData[5] = nodesPull.FlowFactorS.ToString(CultureInfo.InvariantCulture);
                     // The baseline is written only when findInflowBaseline, given the number of
                     // inflows collected so far, returns 1. Otherwise the column is left empty.
-                    int check_1 = findInflowBaseline(IDs.Count);
-                    if (check_1 == 1)
+                    if (findInflowBaseline(inflowRows.Count) == 1)
                         inflowData[6] = nodesPull.baseline.ToString(CultureInfo.InvariantCulture);
                     else
                         inflowData[6] = "";
@@ -316,7 +312,7 @@ namespace EvnoMex
                         inflowData[7] = Marshal.PtrToStringAnsi(pullPatternID(nodesPull.basepat));
                     else
                         inflowData[7] = "";
-                    IDs.Add(inflowData);
+                    inflowRows.Add(inflowData);
                 }
 
                 // create a dynamic table for RDII
@@ -326,7 +322,7 @@ namespace EvnoMex
                     rdiiInfo[0] = pullString;
                     rdiiInfo[1] = Marshal.PtrToStringAnsi(pullUnitHydID(nodesPull.UnitHydIndex));
                     rdiiInfo[2] = nodesPull.sewerA.ToString(CultureInfo.InvariantCulture);
-                    rdiiIDs.Add(rdiiInfo);
+                    rdiiRows.Add(rdiiInfo);
                 }
 
                 // The inflow and RDII fields are reset after each node. This stops a node with no
@@ -345,23 +341,23 @@ namespace EvnoMex
                 nodesPull.sewerA = 0;
             }
 
-            string[][] getInflows = IDs.ToArray();
+            string[][] getInflows = inflowRows.ToArray();
             // The INFLOWS table is built only after the loop, because the number of nodes with
             // inflows is not known until every node has been read.
-            TokensTable[token_inflow] = new string[IDs.Count, 8];
-            TokensRow[token_inflow] = IDs.Count;
+            TokensTable[token_inflow] = new string[inflowRows.Count, 8];
+            TokensRow[token_inflow] = inflowRows.Count;
             TokensCol[token_inflow] = 8;
-            TokensTableDesc[token_inflow] = new string[IDs.Count][];
-            for (int i = 0; i < IDs.Count; i++) for (int j = 0; j < 8; j++) TokensTable[token_inflow][i, j] = getInflows[i][j];
+            TokensTableDesc[token_inflow] = new string[inflowRows.Count][];
+            for (int i = 0; i < inflowRows.Count; i++) for (int j = 0; j < 8; j++) TokensTable[token_inflow][i, j] = getInflows[i][j];
 
-            string[][] getRDII = rdiiIDs.ToArray();
+            string[][] getRDII = rdiiRows.ToArray();
             // The RDII table is allocated with 8 columns but declared as 3 columns wide. Only the
             // first 3 columns are filled.
-            TokensTable[token_rdii] = new string[rdiiIDs.Count, 8];
-            TokensRow[token_rdii] = rdiiIDs.Count;
+            TokensTable[token_rdii] = new string[rdiiRows.Count, 8];
+            TokensRow[token_rdii] = rdiiRows.Count;
             TokensCol[token_rdii] = 3;
-            TokensTableDesc[token_rdii] = new string[rdiiIDs.Count][];
-            for (int i = 0; i < rdiiIDs.Count; i++) for (int j = 0; j < 3; j++) TokensTable[token_rdii][i, j] = getRDII[i][j];
+            TokensTableDesc[token_rdii] = new string[rdiiRows.Count][];
+            for (int i = 0; i < rdiiRows.Count; i++) for (int j = 0; j < 3; j++) TokensTable[token_rdii][i, j] = getRDII[i][j];
 
             getInflows = null;
             getRDII = null;
@@ -453,7 +449,7 @@ namespace EvnoMex
 
             // Pull declarations
             // Dynamic list to create table for Link Modifiers
-            var IDs = new List<string[]>();
+            var lossRows = new List<string[]>();
 
             Link linkPull = default(Link);
             linkPull.type = 0;
@@ -694,29 +690,29 @@ namespace EvnoMex
                         // store information about the pull
                         pull_Outlet(ref outlet, linkPull.subIndex);
 
-                        string letterKeeper = "";
+                        string suffix = "";
                         switch(outlet.curveType)
                         {
                             case 0:
-                                letterKeeper = "/DEPTH";
+                                suffix = "/DEPTH";
                                 // A qCurve of -1 means FUNCTIONAL, with the /DEPTH or /HEAD suffix
                                 // taken from the curve type. Any other value names a rating curve.
                                 if (outlet.qCurve == -1)
-                                    linkX.Otype = "FUNCTIONAL" + letterKeeper;
+                                    linkX.Otype = "FUNCTIONAL" + suffix;
                                 else
                                 {
-                                    linkX.Otype = "TABULAR" + letterKeeper;
+                                    linkX.Otype = "TABULAR" + suffix;
                                     linkX.curveSType = Marshal.PtrToStringAnsi(pullCurveID(outlet.qCurve));
                                 }
                                 break;
 
                             case 1:
-                                letterKeeper = "/HEAD";
+                                suffix = "/HEAD";
                                 if (outlet.qCurve == -1)
-                                    linkX.Otype = "FUNCTIONAL" + letterKeeper;
+                                    linkX.Otype = "FUNCTIONAL" + suffix;
                                 else
                                 {
-                                    linkX.Otype = "TABULAR" + letterKeeper;
+                                    linkX.Otype = "TABULAR" + suffix;
                                     linkX.curveSType = Marshal.PtrToStringAnsi(pullCurveID(outlet.qCurve));
                                 }
                                 break;
@@ -924,12 +920,12 @@ namespace EvnoMex
                     else
                         losses[4] = "NO";
                     losses[5] = linkPull.seepRate.ToString(CultureInfo.InvariantCulture);
-                    IDs.Add(losses);
+                    lossRows.Add(losses);
                 }
             }
 
             // store Loss infos in the SWMMP Table
-            gLosses = IDs.ToArray();
+            gLosses = lossRows.ToArray();
             // The LOSSES table is sized from the rows collected in the link loop.
             TokensTable[token_losses] = new string[gLosses.Length, 6];
             TokensRow[token_losses] = gLosses.Length;
@@ -944,7 +940,7 @@ namespace EvnoMex
                 TokensTable[token_losses][i, 4] = gLosses[i][4];
                 TokensTable[token_losses][i, 5] = gLosses[i][5];
             }
-            IDs = null;
+            lossRows = null;
         }
 
         #endregion

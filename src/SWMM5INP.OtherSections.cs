@@ -56,9 +56,9 @@ namespace EvnoMex
             int units = NumUH();
             TokensTable[t] = new string[units, 9]; TokensRow[t] = units; TokensCol[t] = 9; TokensTableDesc[t] = new string[units][];
             int count = 0;
-            string[] moMoO = { "All", "Jan", "Feb", "Mar", "Apr", "May", "Jun", "Jul", "Aug", "Sep", "Oct", "Nov", "Dec" };
-            string[] qtStr = { "Short", "Medium", "Long" };
-            double rg11, sd6, ra7, rr8;
+            string[] months = { "All", "Jan", "Feb", "Mar", "Apr", "May", "Jun", "Jul", "Aug", "Sep", "Oct", "Nov", "Dec" };
+            string[] terms = { "Short", "Medium", "Long" };
+            double r, dmax, drecov, dinit;
             UnitHydNames unit = new UnitHydNames(); string uID = ""; unit.raingage = -1;
 
             for (int i = 0; i < uh; i++)
@@ -70,24 +70,24 @@ namespace EvnoMex
                 // strings so no cell is left null.
                 for (int j = 2; j < 9; j++) TokensTable[t][count, j] = "";
                 count++;
-                // Month index 0 is "All" and 1 to 12 are the months, matching moMoO; k walks the
-                // short, medium and long terms in qtStr.
+                // Month index 0 is "All" and 1 to 12 are the months; k walks the short, medium
+                // and long terms.
                 for (int j = 0; j < 13; j++)
                 {
                     for (int k = 0; k < 3; k++)
                     {
-                        rg11 = pullUnitHydroValues(i, j, k, 0);
+                        r = pullUnitHydroValues(i, j, k, 0);
                         // A negative first value means that month/term is not defined, so no row
                         // is written for it.
-                        if (rg11 >= 0)
+                        if (r >= 0)
                         {
-                            sd6 = pullUnitHydroValues(i, j, k, 3); ra7 = pullUnitHydroValues(i, j, k, 4); rr8 = pullUnitHydroValues(i, j, k, 5);
-                            TokensTable[t][count, 0] = uID; TokensTable[t][count, 1] = moMoO[j]; TokensTable[t][count, 2] = qtStr[k]; TokensTable[t][count, 3] = rg11.ToString(CultureInfo.InvariantCulture);
+                            dmax = pullUnitHydroValues(i, j, k, 3); drecov = pullUnitHydroValues(i, j, k, 4); dinit = pullUnitHydroValues(i, j, k, 5);
+                            TokensTable[t][count, 0] = uID; TokensTable[t][count, 1] = months[j]; TokensTable[t][count, 2] = terms[k]; TokensTable[t][count, 3] = r.ToString(CultureInfo.InvariantCulture);
                             TokensTable[t][count, 4] = pullUnitHydroValues(i, j, k, 1).ToString(CultureInfo.InvariantCulture); TokensTable[t][count, 5] = pullUnitHydroValues(i, j, k, 2).ToString(CultureInfo.InvariantCulture);
                             // The engine reports -1 for an unset storage parameter; it is written
                             // as "0".
-                            TokensTable[t][count, 6] = sd6 == -1 ? "0" : sd6.ToString(CultureInfo.InvariantCulture);
-                            TokensTable[t][count, 7] = ra7 == -1 ? "0" : ra7.ToString(CultureInfo.InvariantCulture); TokensTable[t][count, 8] = rr8 == -1 ? "0" : rr8.ToString(CultureInfo.InvariantCulture);
+                            TokensTable[t][count, 6] = dmax == -1 ? "0" : dmax.ToString(CultureInfo.InvariantCulture);
+                            TokensTable[t][count, 7] = drecov == -1 ? "0" : drecov.ToString(CultureInfo.InvariantCulture); TokensTable[t][count, 8] = dinit == -1 ? "0" : dinit.ToString(CultureInfo.InvariantCulture);
                             count++;
                         }
                     }
@@ -449,28 +449,28 @@ namespace EvnoMex
             int t = get_ktokens("[EVENTS]");
             TokensTable[t] = new string[ev, 2]; TokensRow[t] = ev; TokensCol[t] = 2; TokensTableDesc[t] = new string[ev][];
             StringBuilder date;
-            string eve, eve2;
+            string eventDate, eventTime;
             for (int i = 0; i < ev; i++)
             {
                 date = new StringBuilder(20);
                 // Parts 0 and 2 are the start and end dates; parts 1 and 3 are the matching times.
                 pull_Event(date, 20, i, 0);
-                eve = date.ToString();
+                eventDate = date.ToString();
                 date = new StringBuilder(20);
                 pull_Event(date, 20, i, 1);
-                eve2 = date.ToString();
+                eventTime = date.ToString();
                 // Only the first five characters of the time are kept; Substring throws if the
                 // engine returns fewer than five.
-                eve2 = eve2.Substring(0, 5);
-                TokensTable[t][i, 0] = eve + "  " + eve2;
+                eventTime = eventTime.Substring(0, 5);
+                TokensTable[t][i, 0] = eventDate + "  " + eventTime;
                 date = new StringBuilder(20);
                 pull_Event(date, 20, i, 2);
-                eve = date.ToString();
+                eventDate = date.ToString();
                 date = new StringBuilder(20);
                 pull_Event(date, 20, i, 3);
-                eve2 = date.ToString();
-                eve2 = eve2.Substring(0, 5);
-                TokensTable[t][i, 1] = eve + "  " + eve2;
+                eventTime = date.ToString();
+                eventTime = eventTime.Substring(0, 5);
+                TokensTable[t][i, 1] = eventDate + "  " + eventTime;
             }
         }
         /// <summary>
@@ -502,19 +502,19 @@ namespace EvnoMex
             int t = get_ktokens("[LABELS]");
             TokensTable[t] = new string[L, 3]; TokensRow[t] = L; TokensCol[t] = 3; TokensTableDesc[t] = new string[L][];
 
-            Labels lab = new Labels(); string label; string label2;
+            Labels lab = new Labels(); string label; string fontName;
             for (int i = 0; i < L; i++)
             {
                 // Fields are reset before each read so values from the previous label cannot carry
                 // over.
                 lab.x = 0.0; lab.y = 0.0; lab.AnchorNode = -1; lab.FontVal1 = 0.0; lab.FontVal2 = 0.0; lab.FontVal3 = 0.0;
                 label = Marshal.PtrToStringAnsi(pullLabelVals(i, 0));
-                label2 = Marshal.PtrToStringAnsi(pullLabelVals(i, 1));
+                fontName = Marshal.PtrToStringAnsi(pullLabelVals(i, 1));
                 pull_Label(ref lab, i);
                 TokensTable[t][i, 0] = lab.x.ToString(CultureInfo.InvariantCulture);
                 TokensTable[t][i, 1] = lab.y.ToString(CultureInfo.InvariantCulture);
                 TokensTable[t][i, 2] = "\"" + label + "\" " + Marshal.PtrToStringAnsi(pullNodeID(lab.AnchorNode)) + " \"" +
-                    label2 + "\" " + lab.FontVal1.ToString(CultureInfo.InvariantCulture) + " " + lab.FontVal2.ToString(CultureInfo.InvariantCulture) + " " +
+                    fontName + "\" " + lab.FontVal1.ToString(CultureInfo.InvariantCulture) + " " + lab.FontVal2.ToString(CultureInfo.InvariantCulture) + " " +
                     lab.FontVal3.ToString(CultureInfo.InvariantCulture);
             }
         }
@@ -574,13 +574,8 @@ namespace EvnoMex
             int C = NumControls();
             int t = get_ktokens("[CONTROLS]");
             TokensTable[t] = new string[C, 2]; TokensRow[t] = C; TokensCol[t] = 1; TokensTableDesc[t] = new string[C][];
-            String cname = "";
             for (int i = 0; i < C; i++)
-            {
-                cname = "";
-                cname = Marshal.PtrToStringAnsi(pull_Control(i));
-                TokensTable[t][i, 0] = cname;
-            }
+                TokensTable[t][i, 0] = Marshal.PtrToStringAnsi(pull_Control(i));
         }
     }
 }

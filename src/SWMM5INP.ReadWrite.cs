@@ -34,10 +34,9 @@ namespace EvnoMex
                     StringBuilder buffer = new StringBuilder(10 * 1024);
                     pull_Description(ref desc, i);
                     exportDescriptionText(i, buffer);
-                    string sbuffer = buffer.ToString();
 
                     //get rows
-                    string sbufferLeft = sbuffer;
+                    string sbufferLeft = buffer.ToString();
                     List<string> lines = new List<string>();
                     // Splits the exported text at each "\n". Each line keeps any "\r" before it,
                     // and text after the last "\n" is not added as a line.

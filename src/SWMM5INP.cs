@@ -129,28 +129,28 @@ namespace EvnoMex
             int k = this.get_ktokens("[TITLE]");
             System.Text.StringBuilder buffer = new System.Text.StringBuilder(3084);
             pullTitle(buffer, 3075);
-            string temp0 = buffer.ToString();
+            string title = buffer.ToString();
             // The title buffer holds three fields, each ended by the "/!/" marker; if a marker is
             // missing IndexOf returns -1 and Substring throws, so all three markers must be
             // present.
-            string temp1 = temp0.Substring(0, temp0.IndexOf("/!/"));            
-            string temp2 = temp0.Substring(temp0.IndexOf("/!/")+3);
-            // temp3 is cut from temp2 before temp2 is trimmed to its own field, so this order must
+            string line1 = title.Substring(0, title.IndexOf("/!/"));            
+            string line2 = title.Substring(title.IndexOf("/!/")+3);
+            // line3 is cut from line2 before line2 is trimmed to its own field, so this order must
             // stay: swapping these lines would lose the third field.
-            string temp3 = temp2.Substring(temp2.IndexOf("/!/")+3);
-            temp2 = temp2.Substring(0, temp2.IndexOf("/!/"));
-            temp3 = temp3.Substring(0, temp3.IndexOf("/!/"));
+            string line3 = line2.Substring(line2.IndexOf("/!/")+3);
+            line2 = line2.Substring(0, line2.IndexOf("/!/"));
+            line3 = line3.Substring(0, line3.IndexOf("/!/"));
             
             // Only non-empty fields count toward the row total, and rows are filled in fixed
             // order, so empty fields are first closed up: the non-empty ones take rows 0, 1, 2.
-            if (temp2.Equals("")) { temp2 = temp3; temp3 = ""; }
-            if (temp1.Equals("")) { temp1 = temp2; temp2 = temp3; temp3 = ""; }
+            if (line2.Equals("")) { line2 = line3; line3 = ""; }
+            if (line1.Equals("")) { line1 = line2; line2 = line3; line3 = ""; }
             int n = 0;
-            if (!temp1.Equals(""))
+            if (!line1.Equals(""))
                 n = n + 1;
-            if (!temp2.Equals(""))
+            if (!line2.Equals(""))
                 n = n + 1;
-            if (!temp3.Equals(""))
+            if (!line3.Equals(""))
                 n = n + 1;
             // The table is rebuilt with a single column on every load; any earlier rows for this
             // section are discarded.
@@ -164,13 +164,13 @@ namespace EvnoMex
                 switch (i)
                 {
                     case 0:
-                        this.TokensTable[k][i, 0] = temp1;
+                        this.TokensTable[k][i, 0] = line1;
                         break;
                     case 1:
-                        this.TokensTable[k][i, 0] = temp2;
+                        this.TokensTable[k][i, 0] = line2;
                         break;
                     case 2:
-                        this.TokensTable[k][i, 0] = temp3;
+                        this.TokensTable[k][i, 0] = line3;
                         break;
                 }                
             }
@@ -192,14 +192,14 @@ namespace EvnoMex
             }
             if (n > 0)
             {
-                double[] temp = new double[12];
-                int[] tempi = new int[12];
+                double[] monthly = new double[12];
+                int[] panCoefficients = new int[12];
                 // Monthly values and file values are read for all twelve months before the rows
                 // are built, whatever keywords are present.
                 for (int i = 0; i < 12; i++)
                 {
-                    temp[i] = findEvapMonthly(i);
-                    tempi[i] = findEvapFile(i);
+                    monthly[i] = findEvapMonthly(i);
+                    panCoefficients[i] = findEvapFile(i);
                 }
                 Evaporation evap = new Evaporation();
                 pull_Evap(ref evap);
@@ -208,56 +208,56 @@ namespace EvnoMex
                 this.TokensCol[k] = 2;
                 this.TokensTableDesc[k] = new string[this.TokensRow[k]][];
 
-                string temp1 = "";
-                string temp2 = "";
+                string keyword = "";
+                string value = "";
                 for (int i = 0; i < n; i++)
                 {
                     switch (taglist[i])
                     {
                         case 0:
-                            temp1 = "CONSTANT";
+                            keyword = "CONSTANT";
                             // CONSTANT and MONTHLY values use the invariant culture, so the decimal
                             // separator is a point.
-                            temp2 = temp[0].ToString("F1", System.Globalization.CultureInfo.InvariantCulture);
+                            value = monthly[0].ToString("F1", System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         case 1:
-                            temp1 = "MONTHLY";
+                            keyword = "MONTHLY";
                             for (int j = 0; j < 12; j++)
                             {
-                                temp2 = temp2 + temp[j].ToString(System.Globalization.CultureInfo.InvariantCulture) + " ";
+                                value = value + monthly[j].ToString(System.Globalization.CultureInfo.InvariantCulture) + " ";
                             }
                             break;
                         case 2:
-                            temp1 = "TIMESERIES";
-                            temp2 = Marshal.PtrToStringAnsi(pullTimeID(evap.tseries, 0));
+                            keyword = "TIMESERIES";
+                            value = Marshal.PtrToStringAnsi(pullTimeID(evap.tseries, 0));
                             break;
                         case 3:
-                            temp1 = "TEMPERATURE";
-                            temp2 = "";
+                            keyword = "TEMPERATURE";
+                            value = "";
                             break;
                         case 4:
-                            temp1 = "FILE";
+                            keyword = "FILE";
                             for (int j = 0; j < 12; j++)
                             {
-                                temp2 = temp2 +  tempi[j].ToString() +" ";
+                                value = value +  panCoefficients[j].ToString() +" ";
                             }
                             break;
                         case 5:
-                            temp1 = "RECOVERY";
-                            temp2 = Marshal.PtrToStringAnsi(pullPatternID(evap.recoverypat));
+                            keyword = "RECOVERY";
+                            value = Marshal.PtrToStringAnsi(pullPatternID(evap.recoverypat));
                             break;
                         case 6:
-                            temp1 = "DRY_ONLY";
+                            keyword = "DRY_ONLY";
                             // A dryonly value of 0 writes NO; any other value writes YES.
-                            temp2 = evap.dryonly==0?"NO":"YES";
+                            value = evap.dryonly==0?"NO":"YES";
                             break;
                     }
-                    this.TokensTable[k][i, 0] = temp1.Trim();
-                    this.TokensTable[k][i, 1] = temp2.Trim();
-                    // temp1 and temp2 are reset after each row because the MONTHLY and FILE cases
-                    // append to temp2.
-                    temp1 = "";
-                    temp2 = "";
+                    this.TokensTable[k][i, 0] = keyword.Trim();
+                    this.TokensTable[k][i, 1] = value.Trim();
+                    // keyword and value are reset after each row because the MONTHLY and FILE
+                    // cases append to value.
+                    keyword = "";
+                    value = "";
                 }
             }
         }
@@ -285,72 +285,72 @@ namespace EvnoMex
                 this.TokensCol[k] = 2;
                 this.TokensTableDesc[k] = new string[this.TokensRow[k]][];
 
-                double[] tempd = new double[12];
-                double[,] tempd2 = new double[2,10];
+                double[] windSpeeds = new double[12];
+                double[,] adc = new double[2,10];
 
                 for (int i = 0; i < 12; i++)
-                    tempd[i] = pull_TempAws(i);
-                // tempd2 row 0 holds the ten impervious areal depletion values and row 1 the ten
+                    windSpeeds[i] = pull_TempAws(i);
+                // adc row 0 holds the ten impervious areal depletion values and row 1 the ten
                 // pervious ones, matching the two ADC rows below.
                 for (int i=0;i<2;i++)
                 {
                     for (int j=0;j<10;j++)   
-                        tempd2[i,j]=pull_TempAdc(i, j);
+                        adc[i,j]=pull_TempAdc(i, j);
                 }
 
-                string temp1 = "";
-                string temp2 = "";
+                string keyword = "";
+                string value = "";
                 for (int i = 0; i < n; i++)
                 {
                     switch (taglist[i])
                     {
                         case 0:
-                            temp1 = "TIMESERIES";
-                            temp2 = Marshal.PtrToStringAnsi(pullTimeID(temp.tseries, 0));
+                            keyword = "TIMESERIES";
+                            value = Marshal.PtrToStringAnsi(pullTimeID(temp.tseries, 0));
                             break;
                         case 1:
-                            temp1 = "FILE";
+                            keyword = "FILE";
                             // The file name is read only when tfile is 1; otherwise the FILE row
                             // gets an empty value.
-                            temp2 = temp.tfile==1?Marshal.PtrToStringAnsi(pullTempFn()):"";
+                            value = temp.tfile==1?Marshal.PtrToStringAnsi(pullTempFn()):"";
                             break;
                         case 2:
                             // A windtype of 0 writes the twelve monthly wind speeds; any other
                             // value writes WINDSPEED FILE with no data.
                             if (temp.windtype == 0)
                             {
-                                temp1 = "WINDSPEED MONTHLY";
+                                keyword = "WINDSPEED MONTHLY";
                                 for (int j = 0; j < 12; j++)
                                 {
-                                    temp2 = temp2 + tempd[j].ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + " ";
+                                    value = value + windSpeeds[j].ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + " ";
                                 }
                             }
-                            else { temp1 = "WINDSPEED FILE"; temp2 = ""; }
+                            else { keyword = "WINDSPEED FILE"; value = ""; }
                             break;
                         case 3:
-                            temp1 = "SNOWMELT";
-                            temp2 = temp.snotmp.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + temp.tipm.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + temp.rnm.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + temp.elev.ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + " " +
+                            keyword = "SNOWMELT";
+                            value = temp.snotmp.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + temp.tipm.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + temp.rnm.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + temp.elev.ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + " " +
                                 temp.anglat.ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + " " + temp.dtlong.ToString("F1", System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         case 4:
-                            temp1 = "ADC IMPERVIOUS";
+                            keyword = "ADC IMPERVIOUS";
                             for (int j = 0; j < 10; j++)
                             {
-                                temp2 = temp2 + tempd2[0, j].ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + " ";
+                                value = value + adc[0, j].ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + " ";
                             }
                             break;
                         case 5:
-                            temp1 = "ADC PERVIOUS";
+                            keyword = "ADC PERVIOUS";
                             for (int j = 0; j < 10; j++)
                             {
-                                temp2 = temp2 + tempd2[1, j].ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + " ";
+                                value = value + adc[1, j].ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + " ";
                             }
                             break;
                     }
-                    this.TokensTable[k][i, 0] = temp1.Trim();
-                    this.TokensTable[k][i, 1] = temp2.Trim();
-                    temp1 = "";
-                    temp2 = "";
+                    this.TokensTable[k][i, 0] = keyword.Trim();
+                    this.TokensTable[k][i, 1] = value.Trim();
+                    keyword = "";
+                    value = "";
                 }
             }
         }
@@ -377,12 +377,12 @@ namespace EvnoMex
                 this.TokensCol[k] = 3;
                 this.TokensTableDesc[k] = new string[this.TokensRow[k]][];
 
-                string temp2;
+                string values;
                 for (int i = 0; i < n; i++)
                 {
-                    temp2 = "";
+                    values = "";
                     for (int j = 0; j < 12; j++)
-                        temp2 = temp2 + pullAdjustValue(j, taglist[i]).ToString(System.Globalization.CultureInfo.InvariantCulture) + " ";
+                        values = values + pullAdjustValue(j, taglist[i]).ToString(System.Globalization.CultureInfo.InvariantCulture) + " ";
                     switch (taglist[i])
                     {
                         case 0:
@@ -401,15 +401,15 @@ namespace EvnoMex
                     }
                     // Engine rows leave column 1 empty; only the subAdjust rows fill it.
                     this.TokensTable[k][i, 1] = "";
-                    this.TokensTable[k][i, 2] = temp2;
+                    this.TokensTable[k][i, 2] = values;
 
                 }
                 int kk = n;
-                foreach (string[] temp in this.subAdjust)
+                foreach (string[] row in this.subAdjust)
                 {
-                    this.TokensTable[k][kk, 0] = temp[0];
-                    this.TokensTable[k][kk, 1] = temp[1];
-                    this.TokensTable[k][kk, 2] = temp[2];
+                    this.TokensTable[k][kk, 0] = row[0];
+                    this.TokensTable[k][kk, 1] = row[1];
+                    this.TokensTable[k][kk, 2] = row[2];
                     kk++;
 
                 }
@@ -586,14 +586,14 @@ namespace EvnoMex
                         break;
                     case 9: 
                         // Months and days below 10 get a leading zero, so March 5 becomes "03/05".
-                        string temp = options.SweepStartMonth<10?("0"+options.SweepStartMonth.ToString()):options.SweepStartMonth.ToString();
-                        temp = temp + (options.SweepStartDay < 10 ? "/0" + options.SweepStartDay.ToString() : "/" + options.SweepStartDay.ToString());
-                        this.TokensTable[k][i, 1] = temp;
+                        string sweepStart = options.SweepStartMonth<10?("0"+options.SweepStartMonth.ToString()):options.SweepStartMonth.ToString();
+                        sweepStart = sweepStart + (options.SweepStartDay < 10 ? "/0" + options.SweepStartDay.ToString() : "/" + options.SweepStartDay.ToString());
+                        this.TokensTable[k][i, 1] = sweepStart;
                         break;
                     case 10:
-                        string temp2 = options.SweepEndMonth < 10 ? ("0" + options.SweepEndMonth.ToString()) : options.SweepEndMonth.ToString();
-                        temp2 = temp2 + (options.SweepEndDay < 10 ? "/0" + options.SweepEndDay.ToString() : "/" + options.SweepEndDay.ToString());
-                        this.TokensTable[k][i, 1] =temp2;
+                        string sweepEnd = options.SweepEndMonth < 10 ? ("0" + options.SweepEndMonth.ToString()) : options.SweepEndMonth.ToString();
+                        sweepEnd = sweepEnd + (options.SweepEndDay < 10 ? "/0" + options.SweepEndDay.ToString() : "/" + options.SweepEndDay.ToString());
+                        this.TokensTable[k][i, 1] =sweepEnd;
                         break;
                     case 11:
                         this.TokensTable[k][i, 1] = ((int)options.DryDays).ToString();
@@ -641,22 +641,22 @@ namespace EvnoMex
                         this.TokensTable[k][i, 1] = options.MinSurfArea.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     case 24:
-                        string temp3="";
+                        string compatibility="";
                         // The engine's compatibility code maps 0 to 5, 1 to 3 and 2 to 4; any
                         // other code leaves the value empty.
                         switch(options.Compat)
                         {
                             case 0:
-                                temp3 = "5";
+                                compatibility = "5";
                                 break;
                             case 1:
-                                temp3 = "3";
+                                compatibility = "3";
                                 break;
                             case 2:
-                                temp3 = "4";
+                                compatibility = "4";
                                 break;
                         }
-                        this.TokensTable[k][i, 1] = temp3;
+                        this.TokensTable[k][i, 1] = compatibility;
                         break;
                     case 25:
                         this.TokensTable[k][i, 1] = SkipSteady;
@@ -737,27 +737,27 @@ namespace EvnoMex
             raingage.rainUnits=0;
             raingage.snowFactor=0;
 
-            string timeserstr = "";
-            string dataformatstr = "";
-            string gettimeserstat = "";
+            string station = "";
+            string fileName = "";
+            string source = "";
             for (int i=0;i<n;i++) 
             {
-                timeserstr = "";
-                dataformatstr = "";
-                string unitstr="";
-                gettimeserstat = Marshal.PtrToStringAnsi(pullGageStr(i, 2));
+                station = "";
+                fileName = "";
+                string startDate="";
+                source = Marshal.PtrToStringAnsi(pullGageStr(i, 2));
                 System.Text.StringBuilder buffer = new System.Text.StringBuilder(12);    
                 pull_Raingage(ref raingage, i);
                 // Only gages whose source is FILE read a file name and start date; for others
-                // timeserstr stays empty, so the data format is not read.
-                if (gettimeserstat.Equals("FILE"))
+                // station stays empty, so the file name is not read.
+                if (source.Equals("FILE"))
                 {
-                    timeserstr = Marshal.PtrToStringAnsi(pullGageStr(i, 3));
+                    station = Marshal.PtrToStringAnsi(pullGageStr(i, 3));
                     exportRainDateTimes(i, buffer);
-                    unitstr = buffer.ToString();
+                    startDate = buffer.ToString();
                 }
-                if (!timeserstr.Equals(""))
-                    dataformatstr = Marshal.PtrToStringAnsi(pullGageStr(i, 1));
+                if (!station.Equals(""))
+                    fileName = Marshal.PtrToStringAnsi(pullGageStr(i, 1));
                 this.TokensTable[k][i, 0] = Marshal.PtrToStringAnsi(pullGageStr(i, 0));
                 this.TokensTable[k][i, 1] = rainType[raingage.rainType];
                 // The recording interval is in seconds and is shown as hours:minutes; 900 seconds
@@ -765,27 +765,27 @@ namespace EvnoMex
                 int rainintvl = raingage.rainInterval/3600;
                 this.TokensTable[k][i, 2] = rainintvl.ToString() + ":" + ((raingage.rainInterval-rainintvl*3600) / 60).ToString("D2");
                 this.TokensTable[k][i, 3] = (raingage.snowFactor).ToString(System.Globalization.CultureInfo.InvariantCulture);
-                string temp = "  ";
-                // Missing fields are written as placeholders, "*" in quotes for the format and *
-                // for the file name, so the columns stay in place.
-                if (dataformatstr.Equals(""))
-                    dataformatstr = "\"*\"";
-                if (timeserstr.Equals(""))
-                    timeserstr = "*";
+                string sourceData = "  ";
+                // Missing fields are written as placeholders, "*" in quotes for the file name and
+                // * for the station, so the columns stay in place.
+                if (fileName.Equals(""))
+                    fileName = "\"*\"";
+                if (station.Equals(""))
+                    station = "*";
                 // The engine reports an unset start date as 01/01/0000, which is blanked.
-                if (unitstr.Equals("01/01/0000"))
-                    unitstr = "";
-                if (gettimeserstat.Equals("FILE"))
+                if (startDate.Equals("01/01/0000"))
+                    startDate = "";
+                if (source.Equals("FILE"))
                 {
                     // Rain units 0 write IN and any other value writes MM.
-                    temp = temp + gettimeserstat + "       " + dataformatstr + "             " + timeserstr + "          " + (raingage.rainUnits == 0 ? "IN" : "MM") + "        " + unitstr;
+                    sourceData = sourceData + source + "       " + fileName + "             " + station + "          " + (raingage.rainUnits == 0 ? "IN" : "MM") + "        " + startDate;
                 }
                 else
                 {
                     // A non-FILE gage writes its source keyword followed by its time series name.
-                    temp = temp + gettimeserstat + " " + Marshal.PtrToStringAnsi(pullTimeID(raingage.tSeries, 0));
+                    sourceData = sourceData + source + " " + Marshal.PtrToStringAnsi(pullTimeID(raingage.tSeries, 0));
                 }
-                this.TokensTable[k][i, 4] = temp;
+                this.TokensTable[k][i, 4] = sourceData;
 
             }
         }

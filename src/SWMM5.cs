@@ -545,7 +545,7 @@ namespace EvnoMex
    public int  modeOF;
   }
   /// <summary>
-  /// Count of tokens; its use is not shown in this file.
+  /// Number of sections; each Tokens array holds one entry per section.
   /// </summary>
   public   static readonly int nTokens = 54;
 

@@ -18,11 +18,11 @@ namespace EvnoMex
             TokensRow[aquiG] = nAqui;
             TokensCol[aquiG] = 14;
             TokensTableDesc[aquiG] = new string[nAqui][];
-            StringBuilder tempWord;
+            StringBuilder evapPattern;
             for (int i = 0; i < nAqui; i += 1)
             {
                 pull_Aquifer(ref setting, i);
-                tempWord = new StringBuilder(1024);
+                evapPattern = new StringBuilder(1024);
                 TokensTable[aquiG][i, 0] = Marshal.PtrToStringAnsi(pullAquiferID(i));
                 TokensTable[aquiG][i, 1] = setting.porosity.ToString(CultureInfo.InvariantCulture);
                 TokensTable[aquiG][i, 2] = setting.wiltingPoint.ToString(CultureInfo.InvariantCulture);
@@ -36,8 +36,8 @@ namespace EvnoMex
                 TokensTable[aquiG][i, 10] = setting.bottomElev.ToString("F1", CultureInfo.InvariantCulture);
                 TokensTable[aquiG][i, 11] = setting.waterTableElev.ToString("F1", CultureInfo.InvariantCulture);
                 TokensTable[aquiG][i, 12] = setting.upperMoisture.ToString("F2", CultureInfo.InvariantCulture);
-                exportEvapPat(i, tempWord);
-                TokensTable[aquiG][i, 13] = tempWord.ToString();
+                exportEvapPat(i, evapPattern);
+                TokensTable[aquiG][i, 13] = evapPattern.ToString();
             }
         }
     }

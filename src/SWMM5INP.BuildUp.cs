@@ -20,8 +20,8 @@ namespace EvnoMex
             TokensTableDesc[buildG] = new string[nBUp][];
             // The last null entry in each list means an out-of-range code becomes an empty field
             // instead of text.
-            string[] buFu = new string[] { "NONE", "POW", "EXP", "SAT", "EXT", null };
-            string[] perun = new string[] { "AREA", "CURB", null };
+            string[] functions = new string[] { "NONE", "POW", "EXP", "SAT", "EXT", null };
+            string[] perUnits = new string[] { "AREA", "CURB", null };
             for (int i = 0; i < nBUp; i += 1)
             {
                 // These are reset to -1 before every call, so an index the engine leaves unset is
@@ -33,11 +33,11 @@ namespace EvnoMex
                 pull_BuildUp(ref setting, i);
                 TokensTable[buildG][i, 0] = Marshal.PtrToStringAnsi(pullLandUseID(setting.LandUseIndex));
                 TokensTable[buildG][i, 1] = Marshal.PtrToStringAnsi(pullPolluteID(setting.Poll));
-                TokensTable[buildG][i, 2] = buFu[setting.func];
+                TokensTable[buildG][i, 2] = functions[setting.func];
                 TokensTable[buildG][i, 3] = setting.Coeff1.ToString(CultureInfo.InvariantCulture);
                 TokensTable[buildG][i, 4] = setting.Coeff2.ToString(CultureInfo.InvariantCulture);
                 TokensTable[buildG][i, 5] = setting.Coeff3.ToString(CultureInfo.InvariantCulture);
-                TokensTable[buildG][i, 6] = perun[setting.PerUnit];
+                TokensTable[buildG][i, 6] = perUnits[setting.PerUnit];
             }
         }
     }

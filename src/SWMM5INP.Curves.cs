@@ -16,7 +16,7 @@ namespace EvnoMex
             setting.type = 0; setting.nsteps = 0;
             // The type code from the engine indexes this list, so the order must follow the
             // engine's curve type numbering.
-            string[] curveT = new string[] { "Storage", "Diversion", "Tidal", "Rating", "Controls", "Shape", "Weir", "Pump1", "Pump2", "Pump3", "Pump4" };
+            string[] curveTypes = new string[] { "Storage", "Diversion", "Tidal", "Rating", "Controls", "Shape", "Weir", "Pump1", "Pump2", "Pump3", "Pump4" };
             Curve[] curveList = new Curve[nCurve];
             string[] curveID = new string[nCurve];
             int noRow = 0;
@@ -43,7 +43,7 @@ namespace EvnoMex
                 {
                     pull_TableData(ref points, j, k, -1, 0);
                     TokensTable[curveG][currentRow, 0] = curveID[j];
-                    TokensTable[curveG][currentRow, 1] = k == 0 ? curveT[curveList[j].type] : "";
+                    TokensTable[curveG][currentRow, 1] = k == 0 ? curveTypes[curveList[j].type] : "";
                     // An X value strictly between 0 and 1 loses its first character, so 0.5 is
                     // written as ".5".
                     TokensTable[curveG][currentRow, 2] = (points.X > 0.0 && points.X < 1.0) ? points.X.ToString(CultureInfo.InvariantCulture).Substring(1): points.X.ToString(CultureInfo.InvariantCulture);

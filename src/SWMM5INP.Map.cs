@@ -13,14 +13,14 @@ namespace EvnoMex
             TokensTable[map] = new string[2, 2];
             TokensRow[map] = 2;
             TokensCol[map] = 2;
-            string[] temp = new string[] { "Feet", "Meters", "Degrees", "None" };
+            string[] units = new string[] { "Feet", "Meters", "Degrees", "None" };
             Map setting = new Map();
             pull_Map(ref setting);
             TokensTable[map][0, 0] = "DIMENSIONS";
             TokensTable[map][0, 1] = setting.X1.ToString(CultureInfo.InvariantCulture) + " " + setting.Y1.ToString(CultureInfo.InvariantCulture) + " " +
                 setting.X2.ToString(CultureInfo.InvariantCulture) + " " + setting.Y2.ToString(CultureInfo.InvariantCulture);
             TokensTable[map][1, 0] = "Units";
-            TokensTable[map][1, 1] = temp[setting.Units];
+            TokensTable[map][1, 1] = units[setting.Units];
             TokensTableDesc[map] = new string[2][];
         }
     }

@@ -26,7 +26,7 @@ namespace EvnoMex
             setting.dwfConcen = 0.0; setting.initConcen = 0.0; setting.Ntoks = 0;
 
             // The units code from the engine indexes this list, so it must stay in the range 0–2.
-            string[] temp = new string[] { "MG/L", "UG/L", "#/L" };
+            string[] unitNames = new string[] { "MG/L", "UG/L", "#/L" };
             for (int i = 0; i < nPollutes; i += 1)
             {
                 pull_Pollute(ref setting, i);
@@ -37,7 +37,7 @@ namespace EvnoMex
                     switch (j)
                     {
                         case 1:
-                            TokensTable[pollutant][i, 1] = temp[setting.units];
+                            TokensTable[pollutant][i, 1] = unitNames[setting.units];
                             break;
                         case 2:
                             TokensTable[pollutant][i, 2] = setting.pptConcen.ToString(CultureInfo.InvariantCulture);

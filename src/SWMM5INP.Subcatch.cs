@@ -96,31 +96,30 @@ namespace EvnoMex
             gwSet.waterTableElev = 0.0;
             gwSet.upperMoisture = 0.0;
 
-            StringBuilder tempWord;
+            StringBuilder snowpack;
             int i;
-            string t;
+            string name;
             for (i = 0; i < nSubCatch; i += 1)
             {
                 pull_Subcatch(ref setting, i);
-                tempWord = new StringBuilder(1024);
-                t = Marshal.PtrToStringAnsi(pullSubID(i));
-                TokensTable[subC][i, 0] = t;
+                snowpack = new StringBuilder(1024);
+                name = Marshal.PtrToStringAnsi(pullSubID(i));
+                TokensTable[subC][i, 0] = name;
                 TokensTable[subC][i, 1] = Marshal.PtrToStringAnsi(pullGageStr(setting.gage, 0));
                 // An outtype of 0 means the outlet index refers to another subcatchment. Any other
                 // value means it is a node index.
                 TokensTable[subC][i, 2] = setting.outtype == 0 ? Marshal.PtrToStringAnsi(pullSubID(setting.outlet))
                     : Marshal.PtrToStringAnsi(pullNodeID(setting.outlet));
-                // Fixed formats use the invariant culture so decimals are written with a point.
-                // The plain ToString columns follow the current culture.
+                // Numbers use the invariant culture, so decimals are written with a point.
                 TokensTable[subC][i, 3] = setting.area.ToString("F3", CultureInfo.InvariantCulture);
                 TokensTable[subC][i, 4] = setting.fracImperv.ToString("F2", CultureInfo.InvariantCulture);
                 TokensTable[subC][i, 5] = setting.width.ToString("F2", CultureInfo.InvariantCulture);
                 TokensTable[subC][i, 6] = setting.slope.ToString(CultureInfo.InvariantCulture);
                 TokensTable[subC][i, 7] = setting.curbLength.ToString(CultureInfo.InvariantCulture);
-                exportSubSnowID(i, tempWord);
-                TokensTable[subC][i, 8] = tempWord.ToString();
+                exportSubSnowID(i, snowpack);
+                TokensTable[subC][i, 8] = snowpack.ToString();
 
-                TokensTable[subA][i, 0] = t;
+                TokensTable[subA][i, 0] = name;
                 TokensTable[subA][i, 1] = setting.NImperv.ToString(CultureInfo.InvariantCulture);
                 TokensTable[subA][i, 2] = setting.NPerv.ToString(CultureInfo.InvariantCulture);
                 TokensTable[subA][i, 3] = setting.SImperv.ToString("F2", CultureInfo.InvariantCulture);
@@ -152,7 +151,7 @@ namespace EvnoMex
                 if (TokensTable[options][1, 1].Equals("HORTON") ||
                     TokensTable[options][1, 1].Equals("MODIFIED_HORTON"))
                 {
-                    TokensTable[infil][i, 0] = t;
+                    TokensTable[infil][i, 0] = name;
                     TokensTable[infil][i, 1] = setting.MaxRate.ToString(CultureInfo.InvariantCulture);
                     TokensTable[infil][i, 2] = setting.MinRate.ToString(CultureInfo.InvariantCulture);
                     TokensTable[infil][i, 3] = setting.decay.ToString(CultureInfo.InvariantCulture);
@@ -165,14 +164,14 @@ namespace EvnoMex
                 else if (TokensTable[options][1, 1].Equals("GREEN_AMPT") ||
                     TokensTable[options][1, 1].Equals("MODIFIED_GREEN_AMPT"))
                 {
-                    TokensTable[infil][i, 0] = t;
+                    TokensTable[infil][i, 0] = name;
                     TokensTable[infil][i, 1] = setting.Suction.ToString(CultureInfo.InvariantCulture);
                     TokensTable[infil][i, 2] = setting.Ksat.ToString(CultureInfo.InvariantCulture);
                     TokensTable[infil][i, 3] = setting.IMD.ToString(CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    TokensTable[infil][i, 0] = t;
+                    TokensTable[infil][i, 0] = name;
                     TokensTable[infil][i, 1] = setting.curveNum.ToString("F2", CultureInfo.InvariantCulture);
                     TokensTable[infil][i, 2] = ".5";
                     TokensTable[infil][i, 3] = setting.dryTime.ToString("F2", CultureInfo.InvariantCulture);
@@ -190,15 +189,15 @@ namespace EvnoMex
                 // subcatchment ID, pattern ID} row.
                 if (setting.dStorePattern != -1)
                 {
-                    subAdjust.Add(new string[] { "DSTORE", t, Marshal.PtrToStringAnsi(pullPatternID(setting.dStorePattern)) });
+                    subAdjust.Add(new string[] { "DSTORE", name, Marshal.PtrToStringAnsi(pullPatternID(setting.dStorePattern)) });
                 }
                 if (setting.nPervPattern != -1)
                 {
-                    subAdjust.Add(new string[] { "N-PERV", t, Marshal.PtrToStringAnsi(pullPatternID(setting.nPervPattern)) });
+                    subAdjust.Add(new string[] { "N-PERV", name, Marshal.PtrToStringAnsi(pullPatternID(setting.nPervPattern)) });
                 }
                 if (setting.infilPattern != -1)
                 {
-                    subAdjust.Add(new string[] { "INFIL", t, Marshal.PtrToStringAnsi(pullPatternID(setting.infilPattern))});
+                    subAdjust.Add(new string[] { "INFIL", name, Marshal.PtrToStringAnsi(pullPatternID(setting.infilPattern))});
                 }
 
             }

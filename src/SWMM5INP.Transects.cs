@@ -20,16 +20,16 @@ namespace EvnoMex
             string transID = "";
             setting.nleft = 0.0; setting.nright = 0.0; setting.nchannel = 0.0; setting.nstat = 0;
             setting.xleftbank = 0.0; setting.xrightbank = 0.0; setting.xfactor = 0.0; setting.yfactor = 0.0;
-            List<string> tempDyTransect = new List<string>();
+            List<string> transectLines = new List<string>();
             // NumTransects() is a count, so the indices run 0 through noTrans - 1.
             for (int i = 0; i < noTrans; i += 1)
             {
                 pull_Transect(ref setting, i);
                 transID = Marshal.PtrToStringAnsi(pullTransectID(i));
                 // Each roughness is written without a leading zero, so "0.015" becomes ".015".
-                tempDyTransect.Add("NC " + setting.nleft.ToString("#.0##########", CultureInfo.InvariantCulture) + "     " +
+                transectLines.Add("NC " + setting.nleft.ToString("#.0##########", CultureInfo.InvariantCulture) + "     " +
                     setting.nright.ToString("#.0##########", CultureInfo.InvariantCulture) + "     " + setting.nchannel.ToString("#.0##########", CultureInfo.InvariantCulture));
-                tempDyTransect.Add("X1" + " " + transID + "         " + setting.nstat.ToString() + "        " +
+                transectLines.Add("X1" + " " + transID + "         " + setting.nstat.ToString() + "        " +
                     setting.xleftbank.ToString("0.00", CultureInfo.InvariantCulture) + "   " + setting.xrightbank.ToString("0.00", CultureInfo.InvariantCulture) +
                     "   0.0   0.0   0.0   " + setting.xfactor.ToString("0.0", CultureInfo.InvariantCulture) + "   " + setting.yfactor.ToString("0.0", CultureInfo.InvariantCulture));
                 string gr = "GR ";
@@ -39,7 +39,7 @@ namespace EvnoMex
                     // before the 6th, 11th and later pairs.
                     if (j % 5 == 0 && j != 0)
                     {
-                        tempDyTransect.Add(gr.Trim());
+                        transectLines.Add(gr.Trim());
                         gr = "GR ";
                     }
                     gr += transElevationStation(i, j, 0).ToString("0.00", CultureInfo.InvariantCulture) + "    " + 
@@ -47,18 +47,18 @@ namespace EvnoMex
                 }
                 // This writes the last partial line. A transect with no stations still gets a bare
                 // "GR" line.
-                tempDyTransect.Add(gr.Trim());
+                transectLines.Add(gr.Trim());
             }
-            string[] temp = tempDyTransect.ToArray();
-            TokensTable[transGroup] = new string[temp.Length, 1];
-            TokensRow[transGroup] = temp.Length;
+            string[] lines = transectLines.ToArray();
+            TokensTable[transGroup] = new string[lines.Length, 1];
+            TokensRow[transGroup] = lines.Length;
             TokensCol[transGroup] = 1;
-            TokensTableDesc[transGroup] = new string[temp.Length][];
-            for (int i1 = 0; i1 < temp.Length; i1 += 1)
+            TokensTableDesc[transGroup] = new string[lines.Length][];
+            for (int i1 = 0; i1 < lines.Length; i1 += 1)
             {
-                TokensTable[transGroup][i1, 0] = temp[i1];
+                TokensTable[transGroup][i1, 0] = lines[i1];
             }
-            tempDyTransect = null;
+            transectLines = null;
         }
     }
 }

@@ -6,14 +6,14 @@ namespace EvnoMex
     public partial class SWMM5INP
     {
         /// <summary>
-        /// Writes one WASHOFF row per entry. The function code indexes wF.
+        /// Writes one WASHOFF row per entry. The function code indexes the function names.
         /// </summary>
         private void pullWashOff()
         {
             int nWOff = NumWashOff();
             int washG = get_ktokens("[WASHOFF]");
-            // The trailing null in wF makes the last code write an empty field.
-            string[] wF = new string[] { "NONE", "EXP", "RC", "EMC", null };
+            // The trailing null makes the last code write an empty field.
+            string[] functions = new string[] { "NONE", "EXP", "RC", "EMC", null };
             WashOff setting = new WashOff();
             TokensTable[washG] = new string[nWOff, 7];
             TokensRow[washG] = nWOff;
@@ -33,7 +33,7 @@ namespace EvnoMex
                 pull_WashOff(ref setting, i);
                 TokensTable[washG][i, 0] = Marshal.PtrToStringAnsi(pullLandUseID(setting.LandUseIndex));
                 TokensTable[washG][i, 1] = Marshal.PtrToStringAnsi(pullPolluteID(setting.Poll));
-                TokensTable[washG][i, 2] = wF[setting.func];
+                TokensTable[washG][i, 2] = functions[setting.func];
                 TokensTable[washG][i, 3] = setting.Coeff1.ToString(CultureInfo.InvariantCulture);
                 TokensTable[washG][i, 4] = setting.Coeff2.ToString(CultureInfo.InvariantCulture);
                 TokensTable[washG][i, 5] = setting.SweepRmv1.ToString(CultureInfo.InvariantCulture);

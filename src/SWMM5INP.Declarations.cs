@@ -51,7 +51,7 @@ namespace EvnoMex
         /// Stays false until the file-reading routine has run, so code can tell whether the tables
         /// have been filled.
         /// </summary>
-        public bool fileRead;  //check is MyFileRead was called
+        public bool fileRead;  //check if Read was called
         /// <summary>
         /// Counts reads rather than being a flag, so code can tell a first load from a re-read.
         /// </summary>

@@ -924,7 +924,7 @@ namespace EvnoMex
                 }
             }
 
-            // store Loss infos in the SWMMP Table
+            // store Loss infos in the token table
             gLosses = lossRows.ToArray();
             // The LOSSES table is sized from the rows collected in the link loop.
             TokensTable[token_losses] = new string[gLosses.Length, 6];
